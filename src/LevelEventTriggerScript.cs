@@ -1,0 +1,26 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class LevelEventTriggerScript : MonoBehaviour
+{
+	public LevelEventActionScript action;
+
+	private bool hitAlready;
+
+	public virtual void HitByPlayer()
+	{
+		// Only the first hit runs the action; later hits do nothing.
+		bool flag = true;
+		if (hitAlready != flag)
+		{
+			hitAlready = true;
+			action.PerformAction();
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}
