@@ -128,7 +128,7 @@ public class BadnikScript : MonoBehaviour
 
         state = new StateDelegate(StateTrundle);
 
-        groundSpeed = trundleSpeed;
+        groundSpeed = trundleSpeed * facingDirection;
     }
 
     public virtual void FixedUpdate()
@@ -219,7 +219,8 @@ public class BadnikScript : MonoBehaviour
 
         if (onCliff == -1 && groundSpeed < 0 || onCliff == 1 && groundSpeed > 0)
         {
-            facingDirection = onCliff;
+            // Face away from the drop, as the wall turn faces away from the wall.
+            facingDirection = -onCliff;
 
             state = new StateDelegate(StateTurn);
 

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using Boo.Lang.Runtime;
 using System.Collections.Generic;
 using System.Collections;
@@ -101,10 +100,9 @@ public class LevelEditorScript : MonoBehaviour
 				mouseObject = hitInfo.transform;
 			}
 			mouseLocation = mouseWorldPoint;
-			// Snaps to the grid, e.g. x 7.3 with minUnitX 2 gives 6. With negative x, % is
-			// negative, so the value moves up toward zero rather than down.
-			mouseLocation.x -= mouseLocation.x % minUnitX;
-			mouseLocation.y -= mouseLocation.y % minUnitY;
+			// Snaps down to the grid, e.g. x 7.3 with minUnitX 2 gives 6 and x -7.3 gives -8.
+			mouseLocation.x -= Mathf.Repeat(mouseLocation.x, minUnitX);
+			mouseLocation.y -= Mathf.Repeat(mouseLocation.y, minUnitY);
 			if (!makingBlock)
 			{
 				makeLocationStart = mouseLocation;

@@ -5,9 +5,9 @@ using UnityEngine;
 [Serializable]
 public class LostRingScript : MonoBehaviour
 {
-	private float xSpeed;
+	public float xSpeed;
 
-	private float ySpeed;
+	public float ySpeed;
 
 	private float grv;
 

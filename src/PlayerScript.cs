@@ -316,7 +316,7 @@ public class PlayerScript : MonoBehaviour {
 		grav = 0.21875f 	    * pixelToUnitFactor;
 		hurtGrav = 0.1875f 	    * pixelToUnitFactor;
 		runSlopeFactor = 0.125f * pixelToUnitFactor;
-		rollUphillSlopeFactor = 0.071825f * pixelToUnitFactor;
+		rollUphillSlopeFactor = 0.078125f * pixelToUnitFactor;
 		rollDownhillSlopeFactor = 0.3125f * pixelToUnitFactor;
 		airDragFactor = 0.03125f;
 		spinDashSpeed = 8      * pixelToUnitFactor;
@@ -342,8 +342,8 @@ public class PlayerScript : MonoBehaviour {
 				airAccel = 0.046875f 	* pixelToUnitFactor;
 				rollDecel = 0.1484375f  * pixelToUnitFactor;
 				rollFriction = 0.01171875f * pixelToUnitFactor;
-				jumpForce = -3.5f 		* pixelToUnitFactor;
-				jumpReleaseForce = -2   * pixelToUnitFactor;
+				jumpForce = 3.5f 		* pixelToUnitFactor;
+				jumpReleaseForce = 2    * pixelToUnitFactor;
 				grav = 0.0625f 	    	* pixelToUnitFactor;
 				hurtGrav = 0.0625f 	    * pixelToUnitFactor;
 				break;
@@ -1482,6 +1482,7 @@ public class PlayerScript : MonoBehaviour {
 			apparentAngle2 = 0;
 			braking = false;
 			spinning = false;
+			angleMode = 0;
 			var springState = "spring";
 			if (id.springXForce != 0){
 				facingDirection = Mathf.Sign(xSpeed);
@@ -1532,9 +1533,8 @@ public class PlayerScript : MonoBehaviour {
 		}
 		if (didSpring){
 			braking = false;
-			// Facing follows groundSpeed, so a spring hit in the air faces the previous ground
-			// direction.
-			facingDirection = Mathf.Sign(groundSpeed);
+			// Facing follows the push: groundSpeed on the ground, xSpeed in the air.
+			facingDirection = Mathf.Sign(onGround ? groundSpeed : xSpeed);
 			((PlayerAudioScript)soundEffect).Play(((PlayerAudioScript)soundEffect).springBoard);
 			
 			//Animate springs
@@ -1769,9 +1769,9 @@ public class PlayerScript : MonoBehaviour {
 			&& ((blockInfo.blockLayer & groundLayer) != 0)){
 
 				//START: Wall stuff
-   				if ((blockInfo.type == TerrainBlockInit.potentialBlockTypes.SOLID && ((tBoxTop >= playerYRound) || blockInfo.stop))
-					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.L && playerLeftPrevious > tBoxRight && blockInfo.stop)
-					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.TR && playerRightPrevious < tBoxLeft && blockInfo.stop)){
+   				if ((blockInfo.type == TerrainBlockInit.potentialBlockTypes.SOLID && ((tBoxTop >= playerYRound) || blockInfo.stop != 0))
+					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.L && playerLeftPrevious > tBoxRight && blockInfo.stop != 0)
+					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.TR && playerRightPrevious < tBoxLeft && blockInfo.stop != 0)){
 					
          			//Legacy Code Says " another trick: if the bottom of the block is close to the top, ignore it"
 					if (!(tBoxTop <= playerYRound - 19)
@@ -1799,7 +1799,7 @@ public class PlayerScript : MonoBehaviour {
 				
 				//START: Floor stuff
 				//Check to see if this entry was even aligned with the player
-				if (tBoxTop < (playerYRound - 20) && blockInfo.drop){
+				if (tBoxTop < (playerYRound - 20) && blockInfo.drop != 0){
 					continue;
 				}
 				
@@ -1988,9 +1988,9 @@ public class PlayerScript : MonoBehaviour {
 			&& ((blockInfo.blockLayer & groundLayer) != 0) && blockInfo.thru == false){
 
 				//START: Wall stuff
-   				if ((blockInfo.type == TerrainBlockInit.potentialBlockTypes.SOLID && ((tBoxLeft <= playerXRound) || blockInfo.stop))
-					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.TL && playerBottomPrevious > tBoxTop && blockInfo.stop)
-					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.L && playerTopPrevious < tBoxBottom && blockInfo.stop)){
+   				if ((blockInfo.type == TerrainBlockInit.potentialBlockTypes.SOLID && ((tBoxLeft <= playerXRound) || blockInfo.stop != 0))
+					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.TL && playerBottomPrevious > tBoxTop && blockInfo.stop != 0)
+					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.L && playerTopPrevious < tBoxBottom && blockInfo.stop != 0)){
 					
          			//Legacy Code Says " another trick: if the bottom of the block is close to the top, ignore it"
 					if (!(tBoxLeft >= playerXRound + 19)
@@ -2017,7 +2017,7 @@ public class PlayerScript : MonoBehaviour {
 				
 				//START: Floor stuff
 				//Check to see if this entry was even aligned with the player
-				if (tBoxLeft > (playerXRound + 20) && blockInfo.drop){
+				if (tBoxLeft > (playerXRound + 20) && blockInfo.drop != 0){
 					continue;
 				}
 				
@@ -2203,12 +2203,12 @@ public class PlayerScript : MonoBehaviour {
 			&& ((blockInfo.blockLayer & groundLayer) != 0)){
 				
 				//START: Wall stuff
-   				if ((blockInfo.type == TerrainBlockInit.potentialBlockTypes.SOLID && ((tBoxBottom <= playerYRound) || blockInfo.stop))
-					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.TL && playerLeftPrevious > tBoxRight && blockInfo.stop)
-					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.R && playerRightPrevious < tBoxLeft && blockInfo.stop)){
+   				if ((blockInfo.type == TerrainBlockInit.potentialBlockTypes.SOLID && ((tBoxBottom <= playerYRound) || blockInfo.stop != 0))
+					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.TL && playerLeftPrevious > tBoxRight && blockInfo.stop != 0)
+					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.R && playerRightPrevious < tBoxLeft && blockInfo.stop != 0)){
 					
          			//Legacy Code Says " another trick: if the bottom of the block is close to the top, ignore it"
-					if (!(tBoxBottom <= playerYRound + 19)
+					if (!(tBoxBottom >= playerYRound + 19)
           				&& blockInfo.type != TerrainBlockInit.potentialBlockTypes.L
           				&& blockInfo.type != TerrainBlockInit.potentialBlockTypes.TR){
 						if (cBlockWallID == null) {
@@ -2233,7 +2233,7 @@ public class PlayerScript : MonoBehaviour {
 				
 				//START: Ceiling floor stuff
 				//Check to see if this entry was even aligned with the player
-				if (tBoxBottom > (playerYRound + 20) && blockInfo.drop){
+				if (tBoxBottom > (playerYRound + 20) && blockInfo.drop != 0){
 					continue;
 				}
 				
@@ -2313,8 +2313,8 @@ public class PlayerScript : MonoBehaviour {
 		
 		if (hitFloor){
 			playerY = cBoxBottom - 20;
-			playerTop = (int)(playerY + 20);
-			playerBottom = (int)(playerY - 40);
+			playerTop = (int)(playerY + 40);
+			playerBottom = (int)(playerY - 20);
 			snapPosition = true;
 			
 			onGround = true;
@@ -2388,9 +2388,9 @@ public class PlayerScript : MonoBehaviour {
 		playerY = transform.position.y * unitSizeInPixels;
 		playerXRound = Mathf.Floor(playerX);
 		playerYRound = Mathf.Floor(playerY);
-		playerLeft = (int)(playerXRound - 20);
+		playerLeft = (int)(playerXRound - 40);
 		playerTop = (int)(Mathf.Ceil(transform.position.y * 32) + 10);
-		playerRight = (int)(playerXRound + 40);
+		playerRight = (int)(playerXRound + 20);
 		playerBottom = (int)(playerYRound - 10);
 		//Prepare for event by blanking out boxTop, boxBottom as high and low pivots
 		var boxTop = playerTop;
@@ -2416,9 +2416,9 @@ public class PlayerScript : MonoBehaviour {
 			&& ((blockInfo.blockLayer & groundLayer) != 0) && blockInfo.thru == false){
 				
 				//START: Wall stuff
-   				if ((blockInfo.type == TerrainBlockInit.potentialBlockTypes.SOLID && ((tBoxRight >= playerXRound) || blockInfo.stop))
-					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.R && playerBottomPrevious > tBoxTop && blockInfo.stop)
-					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.TR && playerTopPrevious < tBoxBottom && blockInfo.stop)){
+   				if ((blockInfo.type == TerrainBlockInit.potentialBlockTypes.SOLID && ((tBoxRight >= playerXRound) || blockInfo.stop != 0))
+					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.R && playerBottomPrevious > tBoxTop && blockInfo.stop != 0)
+					|| (blockInfo.type == TerrainBlockInit.potentialBlockTypes.TR && playerTopPrevious < tBoxBottom && blockInfo.stop != 0)){
 					
          			//Legacy Code Says " another trick: if the bottom of the block is close to the top, ignore it"
 					if (!(tBoxRight <= playerXRound - 19)
@@ -2445,7 +2445,7 @@ public class PlayerScript : MonoBehaviour {
 				
 				//START: Floor stuff
 				//Check to see if this entry was even aligned with the player
-				if (tBoxRight < (playerXRound - 20) && blockInfo.drop){
+				if (tBoxRight < (playerXRound - 20) && blockInfo.drop != 0){
 					continue;
 				}
 				
@@ -2525,8 +2525,8 @@ public class PlayerScript : MonoBehaviour {
 		
 		if (hitFloor){
 			playerX = cBoxRight + 20;
-			playerLeft = (int)(playerX - 20);
-			playerRight = (int)(playerX + 40);
+			playerLeft = (int)(playerX - 40);
+			playerRight = (int)(playerX + 20);
 			snapPosition = true;
 			
 			onGround = true;
@@ -3019,7 +3019,7 @@ public class PlayerScript : MonoBehaviour {
 			// Touching the end sign stops the clock and keeps the player within 300 px left of the
 			// sign.
 			zoneObject.ZoneBoundaries.xMin = other.transform.position.x - (300 * pixelToUnitFactor);
-			((EndSignScript)component).HitByPlayer();
+			StartCoroutine(((EndSignScript)component).HitByPlayer());
 		}
 		else{
 			component = other.GetComponent(typeof(LevelEventTriggerScript));

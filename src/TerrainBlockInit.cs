@@ -12,6 +12,15 @@ public class TerrainBlockInit : MonoBehaviour
 	// 3- up left spike
 	// 4- up right spike
 	public int type = 0;
+	// Names for the type values, as the player's ground routines compare them.
+	public static class potentialBlockTypes
+	{
+		public const int SOLID = 0;
+		public const int L = 1;
+		public const int TL = 2;
+		public const int R = 3;
+		public const int TR = 4;
+	}
 	// 0- no
 	// 1- yes
 	public int stop = 0;

@@ -1,0 +1,7 @@
+namespace CompilerGenerated
+{
+    /// <summary>
+    /// The parameterless callable type that CompilerGeneratedExtensions extends.
+    /// </summary>
+    public delegate void l();
+}
