@@ -94,8 +94,10 @@ namespace UnityEngine
             foreach (var d in doomed.Where(d => d.Value <= time + 1e-6).ToList())
             {
                 doomed.Remove(d);
+                // Object's == treats a destroyed object as null, so test the reference: a GameObject
+                // destroyed earlier (a ring gathered before its delayed destroy) is simply skipped by Kill.
                 var go = d.Key as GameObject;
-                if (go != null) Kill(go);
+                if (!ReferenceEquals(go, null)) Kill(go);
                 else KillComponent((Component)d.Key);
             }
             if (levelToLoad >= 0)
