@@ -150,6 +150,51 @@ public class MovementTests
 
     // ---- Job 10: jumping ----
 
+    // A block as the editor makes one, from its prefab, under the zone's blocks.
+    static void Block(float x0, float x1, float y0, float y1)
+    {
+        var editor = Engine.Find<LevelEditorScript>();
+        var block = (Transform)UnityEngine.Object.Instantiate(editor.blockObject, new Vector3((x0 + x1) / 2, (y0 + y1) / 2, 0), Quaternion.identity);
+        block.parent = editor.zoneController;
+        block.GetComponent<BoxCollider>().size = new Vector3(x1 - x0, y1 - y0, 64);
+    }
+
+    // Puts the player on the ground in an angle mode, moving at the given speed.
+    static void OnSurface(PlayerScript p, float x, float y, float mode, float speed)
+    {
+        p.transform.position = new Vector3(x, y, 0);
+        p.angleMode = mode;
+        p.groundAngle = mode * Mathf.Deg2Rad;
+        Game.Set(p, "groundSpeed", Px(speed));
+    }
+
+    [Fact]
+    public void SlopesWallsAndLoops_OnACeilingABlockHangingDownAheadIsAWall()
+    {
+        var p = Start();
+        Block(110, 130, 6, 7);
+        Block(120, 121, 5, 7);
+        Game.Run("1");
+        OnSurface(p, 125, 6 - 0.625f, 180, 6);
+        for (int i = 0; i < 40 && State() == "StateGround"; i++) Game.Run("1");
+        // Stopped at the block's side, still under the ceiling, and too slow to stay up there.
+        Assert.Equal(121 + 11 / 32f, Pos().x, 3);
+        Assert.Equal(6 - 0.625f, Pos().y, 3);
+        Assert.Equal("StateAir", State());
+    }
+
+    [Fact]
+    public void SlopesWallsAndLoops_OnALeftWallTheBoxReachesTheWallSide()
+    {
+        var p = Start();
+        Block(110, 111, 0, 10);
+        Game.Run("1");
+        OnSurface(p, 111 + 21 / 32f, 5, 270, 6);
+        Game.Run("1");
+        Assert.True(Get<bool>("onGround"));
+        Assert.Equal(111 + 20 / 32f, Pos().x, 3);
+    }
+
     [Fact]
     public void Jumping_AJumpsUpAndLandsBackOnTheGround()
     {
