@@ -14,11 +14,17 @@ namespace UnityEngine
         public bool isPlaying;
         // Every clip started, in order: Play's clip and each one-shot.
         public readonly List<string> played = new List<string>();
+        // The one-shots sounding now (with their volume scale): Stop cuts them off, as Unity's does.
+        public readonly List<KeyValuePair<string, float>> sounding = new List<KeyValuePair<string, float>>();
 
         public void Play() { isPlaying = true; played.Add(clip == null ? "" : clip.name); }
-        public void Stop() { isPlaying = false; }
+        public void Stop() { isPlaying = false; sounding.Clear(); }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip == null ? "" : clip.name); }
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            played.Add(clip == null ? "" : clip.name);
+            sounding.Add(new KeyValuePair<string, float>(clip == null ? "" : clip.name, volumeScale));
+        }
     }
 
     public class AnimationClip : Object { }
