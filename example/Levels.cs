@@ -226,7 +226,7 @@ public static class Levels
 
         foreach (var x in new[] { 56f, 95.5f })
         {
-            var layerSwitch = Trigger("Layer Switch", x, x < 90 ? 1 : 3.25f, 0.25f, x < 90 ? 2 : 1);
+            var layerSwitch = Trigger("Layer Switch", x, x < 90 ? 4 : 3.25f, 0.25f, x < 90 ? 8 : 1);
             layerSwitch.tag = "Layer Switch";
             var switchScript = layerSwitch.AddComponent<LayerSwitchScript>();
             switchScript.LayerOnLeft = 1;
