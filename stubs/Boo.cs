@@ -67,10 +67,8 @@ namespace Boo.Lang.Runtime
                 switch (operatorName)
                 {
                     case "op_Addition": return (int)(a + b);
-                    case "op_Subtraction": return (int)(a - b);
                     case "op_Multiply": return (int)(a * b);
                     case "op_BitwiseAnd": return (int)(a & b);
-                    case "op_BitwiseOr": return (int)(a | b);
                 }
             }
             else if (IsNumber(lhs) && IsNumber(rhs))
@@ -79,9 +77,7 @@ namespace Boo.Lang.Runtime
                 switch (operatorName)
                 {
                     case "op_Addition": return (float)(a + b);
-                    case "op_Subtraction": return (float)(a - b);
                     case "op_Multiply": return (float)(a * b);
-                    case "op_Division": return (float)(a / b);
                 }
             }
             throw new MissingMethodException(operatorName);
