@@ -23,6 +23,17 @@ static class Game
 
     public static PlayerScript Player { get { return Engine.Find<PlayerScript>(); } }
 
+    // Loads the zone and waits out the player's one second start delay.
+    public static PlayerScript StartZone()
+    {
+        Load(1);
+        Run("61");
+        return Player;
+    }
+
+    // The name of the state method a script (the player or a badnik) is running.
+    public static string State(object script) { return Get<Delegate>(script, "state").Method.Name; }
+
     public static T Get<T>(object target, string field)
     {
         return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);

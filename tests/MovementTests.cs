@@ -15,16 +15,14 @@ public class MovementTests
 
     static float F(string field) { return Get<float>(field); }
 
-    static string State() { return Get<Action>("state").Method.Name; }
+    static string State() { return Game.State(Game.Player); }
 
     static Vector3 Pos() { return Game.Player.transform.position; }
 
     // Loads the zone, waits out the one second start delay and, when x is given, stands the player there.
     static PlayerScript Start(float x = float.NaN, float y = 0.625f)
     {
-        Game.Load(1);
-        Game.Run("61");
-        var p = Game.Player;
+        var p = Game.StartZone();
         Assert.Equal("StateGround", State());
         if (!float.IsNaN(x)) p.transform.position = new Vector3(x, y, 0);
         return p;

@@ -9,20 +9,9 @@ using Xunit;
 [Collection("engine")]
 public class ObjectTests
 {
-    static PlayerScript Start()
-    {
-        Game.Load(1);
-        Game.Run("61");
-        return Game.Player;
-    }
-
     static void Place(float x, float y) { Game.Player.transform.position = new Vector3(x, y, 0); }
 
     static float Px(object o, string field) { return Game.Get<float>(o, field) * 32; }
-
-    static string State(PlayerScript p) { return Game.Get<Action>(p, "state").Method.Name; }
-
-    static string State(BadnikScript b) { return ((Delegate)Game.Get<object>(b, "state")).Method.Name; }
 
     static int Rings(PlayerScript p) { return Game.Get<int>(p, "ringCount"); }
 
@@ -61,18 +50,18 @@ public class ObjectTests
     [Fact]
     public void Springs_FloorSpringLaunchesUpWallSpringPushesBackUnderControlLock()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Place(107.2f, 0.625f);
         Wait(() => Px(p, "ySpeed") > 0, 40, "right");
         Assert.Equal(8f, Px(p, "ySpeed"));
-        Assert.Equal("StateAir", State(p));
+        Assert.Equal("StateAir", Game.State(p));
         Assert.Equal("spring", p.attachedAnim.playing);
         Assert.Equal("springBoard", p.audio.played.Last());
         Assert.Equal(new[] { "SpringHit" }, SpringAt(107.5f, 0.25f).played);
         Game.Run("20 right");
         Assert.True(p.transform.position.y > 3);
 
-        p = Start();
+        p = Game.StartZone();
         Place(1.2f, 0.625f);
         Wait(() => Px(p, "groundSpeed") > 0, 45, "left");
         Assert.Equal(8f, Px(p, "groundSpeed"));
@@ -87,10 +76,10 @@ public class ObjectTests
     [Fact]
     public void Springs_WallSpringHitInTheAirFacesThePush()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Game.Run("30 left");
         Wait(() => Px(p, "xSpeed") > 0, 30, "left A");
-        Assert.Equal("StateAir", State(p));
+        Assert.Equal("StateAir", Game.State(p));
         Assert.True(Px(p, "groundSpeed") < 0, "groundSpeed is left over from the run-up");
         Assert.Equal(8f, Px(p, "xSpeed"));
         Assert.Equal(1f, Game.Get<float>(p, "facingDirection"));
@@ -99,15 +88,15 @@ public class ObjectTests
     [Fact]
     public void Springs_SpringFiredWhileOnAWallLeavesAngleModeZeroAndLandsOnTheFloor()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Place(0.625f, 1.5f); // running up the right face of the wall spring
         p.angleMode = 270;
         Game.Set(p, "groundSpeed", -4 / 32f);
         Game.Run("1");
-        Assert.Equal("StateAir", State(p));
+        Assert.Equal("StateAir", Game.State(p));
         Assert.Equal(8f, Px(p, "xSpeed"));
         Assert.Equal(0f, p.angleMode);
-        Wait(() => State(p) == "StateGround", 30);
+        Wait(() => Game.State(p) == "StateGround", 30);
         Assert.Equal(0f, p.angleMode);
         Assert.Equal(0.625f, p.transform.position.y, 3);
     }
@@ -117,26 +106,26 @@ public class ObjectTests
     [Fact]
     public void PassThroughPlatformsAndLayers_JumpThroughFromBelowLandOnTopAndCrossToLayerTwo()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Place(30, 0.625f); // under the thru platform (x 28..32, y 2.5..3)
         Game.Run("1 A");
         Wait(() => Px(p, "ySpeed") < 0, 40, "A");
         Assert.True(p.transform.position.y > 3.5f, "passes up through the platform");
-        Wait(() => State(p) == "StateGround", 20, "A");
+        Wait(() => Game.State(p) == "StateGround", 20, "A");
         Assert.Equal(3.625f, p.transform.position.y, 3);
 
-        p = Start();
+        p = Game.StartZone();
         Place(55, 0.625f); // left of the layer switch at 56; floor 58..68 is layer 2, wall 62..63 layer 1
         Wait(() => p.transform.position.x > 64, 150, "right");
         Assert.Equal(2, p.groundLayer);
         Assert.Equal(0.625f, p.transform.position.y, 3);
-        Assert.Equal("StateGround", State(p));
+        Assert.Equal("StateGround", Game.State(p));
     }
 
     [Fact]
     public void PassThroughPlatformsAndLayers_LayerSwitchGivesTheLeftLayerOnItsLeftSide()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Place(56.4f, 0.625f);
         Game.Run("1");
         Assert.Equal(2, p.groundLayer);
@@ -149,14 +138,14 @@ public class ObjectTests
     [Fact]
     public void Corkscrew_AtSpeedCarriesThePlayerRoundTheTubeAndOut()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Place(68.5f, 0.625f); // the corkscrew trigger spans x 70..80, y 0..4, twists 360
         Game.Set(p, "groundSpeed", 6 / 32f);
-        Wait(() => State(p) == "StateCorkscrew", 20, "right");
+        Wait(() => Game.State(p) == "StateCorkscrew", 20, "right");
         Wait(() => p.transform.position.x >= 75, 40, "right");
         Assert.InRange(p.corkscrewAngle, 170, 190);
         Assert.InRange(p.transform.position.y, 3.3f, 3.55f); // at the top of the tube
-        Wait(() => State(p) == "StateGround", 40, "right");
+        Wait(() => Game.State(p) == "StateGround", 40, "right");
         Assert.True(p.transform.position.x > 79.5f);
         Assert.Contains("Escaped Corkscrew!", Engine.Logged);
         Game.Run("1 right");
@@ -166,12 +155,12 @@ public class ObjectTests
     [Fact]
     public void Corkscrew_EnteredTooSlowIsIgnored()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Place(68.5f, 0.625f);
         Game.Set(p, "groundSpeed", 3 / 32f);
         Game.Run("30");
         Assert.True(p.transform.position.x > 70.5f);
-        Assert.Equal("StateGround", State(p));
+        Assert.Equal("StateGround", Game.State(p));
         Assert.Equal(0f, p.corkscrewAngle);
         Assert.Equal(0.625f, p.transform.position.y, 3);
     }
@@ -179,13 +168,13 @@ public class ObjectTests
     [Fact]
     public void Corkscrew_SlowingInsideDropsThePlayerOut()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Place(68.5f, 0.625f);
         Game.Set(p, "groundSpeed", 6 / 32f);
         Game.Run("15 right");
-        Assert.Equal("StateCorkscrew", State(p));
-        Wait(() => State(p) != "StateCorkscrew", 20, "left");
-        Assert.Equal("StateAir", State(p));
+        Assert.Equal("StateCorkscrew", Game.State(p));
+        Wait(() => Game.State(p) != "StateCorkscrew", 20, "left");
+        Assert.Equal("StateAir", Game.State(p));
         Assert.Contains("Fell from Corkscrew!", Engine.Logged);
         Game.Run("60");
         Assert.Equal(0.625f, p.transform.position.y, 3);
@@ -196,7 +185,7 @@ public class ObjectTests
     [Fact]
     public void Rings_RunningThroughThreeRingsGathersEachOnce()
     {
-        var p = Start();
+        var p = Game.StartZone();
         var rings = Physics.OverlapSphere(new Vector3(5, 0.75f, 0), 1.6f, -1).Select(c => c.GetComponent<RingScript>()).Where(r => r != null).ToList();
         Assert.Equal(3, rings.Count);
         Game.Run("80 right");
@@ -222,9 +211,9 @@ public class ObjectTests
     [Fact]
     public void GettingHurt_BadnikKnocksBackFlashesAndScattersTheRings()
     {
-        var p = Start();
+        var p = Game.StartZone();
         HitBadnik(p, 3);
-        Assert.Equal("StateHurt", State(p));
+        Assert.Equal("StateHurt", Game.State(p));
         Assert.Equal(2f, Px(p, "xSpeed")); // away from the badnik, which is on its left
         Assert.Equal(4f, Px(p, "ySpeed"), 3);
         Assert.Equal("hurt", p.attachedAnim.playing);
@@ -232,7 +221,7 @@ public class ObjectTests
         Assert.Equal(0, Rings(p));
         var lost = Named("Lost Ring(Clone)");
         Assert.Equal(3, lost.Count);
-        Wait(() => State(p) == "StateGround", 60);
+        Wait(() => Game.State(p) == "StateGround", 60);
         var body = p.attachedMesh.Cast<Transform>().Single().renderer;
         bool shown = body.enabled;
         Game.Run("1");
@@ -246,7 +235,7 @@ public class ObjectTests
     [Fact]
     public void GettingHurt_AtMost32LostRingsScatterAndAllRingsAreLost()
     {
-        var p = Start();
+        var p = Game.StartZone();
         HitBadnik(p, 40);
         Assert.Equal(32, Named("Lost Ring(Clone)").Count);
         Assert.Equal(0, Rings(p));
@@ -255,7 +244,7 @@ public class ObjectTests
     [Fact]
     public void GettingHurt_LostRingsCannotBeGatheredFor64TicksThenCan()
     {
-        var p = Start();
+        var p = Game.StartZone();
         HitBadnik(p, 3);
         var lost = Named("Lost Ring(Clone)");
         Game.Run("30");
@@ -273,21 +262,21 @@ public class ObjectTests
     [Fact]
     public void GettingHurt_HitWhileFlashingIsIgnored()
     {
-        var p = Start();
+        var p = Game.StartZone();
         HitBadnik(p, 1);
         Game.Run("60");
         Assert.True(Game.Get<float>(p, "flashing") > 0);
         var b = Engine.Find<BadnikScript>();
         Place(b.transform.position.x, 0.625f);
         Game.Run("3");
-        Assert.Equal("StateGround", State(p));
+        Assert.Equal("StateGround", Game.State(p));
         Assert.DoesNotContain("die", p.attachedAnim.played);
     }
 
     [Fact]
     public void GettingHurt_LostRingBouncesOnTheSlopeSurface()
     {
-        var p = Start();
+        var p = Game.StartZone();
         // Over the middle of the type-1 slope x 10..14, y 0..1, whose surface there is at y 0.5.
         var ring = (Transform)UnityEngine.Object.Instantiate(p.lostRingObject, new Vector3(12, 1.5f, 0), Quaternion.identity);
         var script = ring.GetComponent<LostRingScript>();
@@ -302,11 +291,11 @@ public class ObjectTests
     [Fact]
     public void DyingAndRespawning_HitWithNoRingsDiesFadesAndRestartsAtTheCheckpoint()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Place(7.5f, 0.625f);
         Game.Run("1"); // checkpoint 1 at (8, 1)
         HitBadnik(p, 0);
-        Assert.Equal("StateDead", State(p));
+        Assert.Equal("StateDead", Game.State(p));
         Assert.Equal("die", p.attachedAnim.playing);
         Assert.Equal("hurt", p.audio.played.Last());
         Assert.True(p.cameraFollow.cameraTarget == null);
@@ -322,22 +311,22 @@ public class ObjectTests
     [Fact]
     public void DyingAndRespawning_FallingBelowTheZoneKills()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Place(51.5f, 0.625f); // over the pit (x 50..53)
         Game.Run("70");
-        Assert.Equal("StateDead", State(p));
+        Assert.Equal("StateDead", Game.State(p));
         Assert.Equal("die", p.attachedAnim.playing);
     }
 
     [Fact]
     public void DyingAndRespawning_TimeOverAt59999Kills()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Game.Set(p, "timer", 599.9f);
         Game.Run("4");
-        Assert.Equal("StateGround", State(p));
+        Assert.Equal("StateGround", Game.State(p));
         Game.Run("4");
-        Assert.Equal("StateDead", State(p));
+        Assert.Equal("StateDead", Game.State(p));
         Assert.Contains("9:59:99", Game.Hud);
     }
 
@@ -346,16 +335,16 @@ public class ObjectTests
     [Fact]
     public void DestroyingABadnik_RollingIntoItDestroysItAndItsEffectsGoAfterTheirLives()
     {
-        var p = Start();
+        var p = Game.StartZone();
         var b = Engine.Find<BadnikScript>();
         Place(b.transform.position.x - 2, 0.625f);
         Game.Set(p, "groundSpeed", 6 / 32f);
         Game.Run("1 down");
-        Assert.Equal("StateRoll", State(p));
+        Assert.Equal("StateRoll", Game.State(p));
         Wait(() => b.myMesh == null, 20);
         Assert.True(b.collider == null);
         Assert.Equal(new[] { "explode" }, b.audio.played);
-        Assert.Equal("StateRoll", State(p)); // no rings, yet not hurt
+        Assert.Equal("StateRoll", Game.State(p)); // no rings, yet not hurt
         var effects = new[] { "Explosion", "Animal", "Particle 1", "Particle 2" }.Select(n => Named(n + "(Clone)").Single()).ToList();
         Game.Run("58");
         Assert.True(effects.All(e => e != null));
@@ -371,7 +360,7 @@ public class ObjectTests
     [Fact]
     public void DestroyingABadnik_JumpingOntoItFromAboveBounces()
     {
-        var p = Start();
+        var p = Game.StartZone();
         Game.Run("1 A");
         Wait(() => Px(p, "ySpeed") < -2, 60);
         var b = Engine.Find<BadnikScript>();
@@ -379,7 +368,7 @@ public class ObjectTests
         Game.Run("1");
         Assert.True(b.myMesh == null);
         Assert.True(Px(p, "ySpeed") > 0);
-        Assert.Equal("StateAir", State(p));
+        Assert.Equal("StateAir", Game.State(p));
     }
 
     // ---- 21. Checkpoints ----
@@ -387,7 +376,7 @@ public class ObjectTests
     [Fact]
     public void Checkpoints_TouchingStoresNumberAndPositionPlaysAndLogs()
     {
-        var p = Start();
+        var p = Game.StartZone();
         var cp = Engine.Find<CheckPointScript>();
         Place(7.5f, 0.625f);
         Game.Run("1");
@@ -401,7 +390,7 @@ public class ObjectTests
     [Fact]
     public void Checkpoints_LevelEvents_ASecondTouchDoesNothing()
     {
-        var p = Start();
+        var p = Game.StartZone();
         foreach (var x in new[] { 7.5f, 3f, 7.5f, 23.8f, 26f, 23.8f })
         {
             Place(x, 0.625f);
@@ -418,7 +407,7 @@ public class ObjectTests
     [Fact]
     public void EndSign_TouchingStopsTheClockHoldsThePlayerPlaysAndLoadsTheNextLevel()
     {
-        var p = Start();
+        var p = Game.StartZone();
         var sign = Engine.Find<EndSignScript>();
         Place(123, 0.625f);
         Wait(() => sign.collider == null, 60, "right");
@@ -437,7 +426,7 @@ public class ObjectTests
     [Fact]
     public void EndSign_LevelNextLoadsLevelEndDelayPlusTwoSecondsAfterTheTouch()
     {
-        Start();
+        Game.StartZone();
         var sign = Engine.Find<EndSignScript>();
         sign.levelEndDelay = 1;
         Place(124.5f, 0.625f);
@@ -456,7 +445,7 @@ public class ObjectTests
     [Fact]
     public void LevelEvents_TouchingTheTriggerPerformsItsAction()
     {
-        Start();
+        Game.StartZone();
         var action = Engine.Find<LevelEventActionScript>();
         Place(23, 0.625f);
         Game.Run("30 right");
@@ -475,7 +464,7 @@ public class ObjectTests
         Game.Run("61");
         Assert.Equal(42 - 0.03f * 61, b.transform.position.x, 2);
         Assert.Equal(-1f, b.myMesh.forward.z, 3);
-        Wait(() => State(b) == "StateTurn", 200); // at the wall x 34..35
+        Wait(() => Game.State(b) == "StateTurn", 200); // at the wall x 34..35
         float x = b.transform.position.x;
         Assert.Equal(35 + 11 / 32f, x, 3);
         Assert.True(b.hitWall);
@@ -490,12 +479,12 @@ public class ObjectTests
     [Fact]
     public void BadnikPatrol_TurnsBackAtACliffEdgeThenWalksTheWayItFaces()
     {
-        Start();
+        Game.StartZone();
         var b = Engine.Find<BadnikScript>();
         b.transform.position = new Vector3(49, 0.625f, 0); // the pit starts at x 50
         Game.Set(b, "facingDirection", 1f);
         Game.Set(b, "groundSpeed", 0.03f);
-        Wait(() => State(b) == "StateTurn", 60);
+        Wait(() => Game.State(b) == "StateTurn", 60);
         float x = b.transform.position.x;
         Assert.InRange(x, 50, 50.1f);
         Assert.Equal(-1f, Game.Get<float>(b, "facingDirection"));
@@ -511,9 +500,9 @@ public class ObjectTests
         var b = Engine.Find<BadnikScript>();
         b.transform.position = new Vector3(46, 0.625f, 0);
         Game.Run("239");
-        Assert.Equal("StateTrundle", State(b));
+        Assert.Equal("StateTrundle", Game.State(b));
         Game.Run("2");
-        Assert.Equal("StateTurn", State(b));
+        Assert.Equal("StateTurn", Game.State(b));
         Assert.False(b.hitWall);
         Assert.Equal(1f, Game.Get<float>(b, "facingDirection"));
         float x = b.transform.position.x;
