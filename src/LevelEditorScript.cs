@@ -323,102 +323,108 @@ public class LevelEditorScript : MonoBehaviour
 	{
 		// Blocks are added to what is already there; Load twice without Clear gives duplicates.
 		StreamReader streamReader = File.OpenText(zoneFilePath);
-		string text = string.Empty;
-		int num = 0;
-		while (true)
+		try
 		{
-			text = streamReader.ReadLine();
-			// Only the first line of a block is checked for end of file; a short last block makes
-			// Parse fail.
-			if (text == null)
+			string text = string.Empty;
+			int num = 0;
+			while (true)
 			{
-				break;
+				text = streamReader.ReadLine();
+				// Only the first line of a block is checked for end of file; a short last block makes
+				// Parse fail.
+				if (text == null)
+				{
+					break;
+				}
+				Vector3 zero = Vector3.zero;
+				zero.x = (float)float.Parse(text);
+				zero.y = (float)float.Parse(streamReader.ReadLine());
+				zero.z = (float)float.Parse(streamReader.ReadLine());
+				// Saved z is read to keep the line order, then forced to 0.
+				zero.z = 0f;
+				UnityEngine.Object untypedObject = UnityEngine.Object.Instantiate(blockObject, zero, Quaternion.identity);
+				RuntimeServices.SetProperty(untypedObject, "parent", zoneController);
+				float num2 = (float)float.Parse(streamReader.ReadLine());
+				object untypedCollider = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
+				object untypedSize = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider, "size");
+				try
+				{
+					RuntimeServices.SetProperty(untypedSize, "x", num2);
+				}
+				finally
+				{
+					System.Collections.ArrayList changes = new System.Collections.ArrayList(2);
+					changes.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider, "size", untypedSize));
+					changes.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider));
+					UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
+				}
+				float num3 = (float)float.Parse(streamReader.ReadLine());
+				object untypedCollider2 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
+				object untypedSize2 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider2, "size");
+				try
+				{
+					RuntimeServices.SetProperty(untypedSize2, "y", num3);
+				}
+				finally
+				{
+					System.Collections.ArrayList changes2 = new System.Collections.ArrayList(2);
+					changes2.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider2, "size", untypedSize2));
+					changes2.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider2));
+					UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes2.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
+				}
+				float num4 = (float)float.Parse(streamReader.ReadLine());
+				object untypedCollider3 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
+				object untypedSize3 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider3, "size");
+				try
+				{
+					RuntimeServices.SetProperty(untypedSize3, "z", num4);
+				}
+				finally
+				{
+					System.Collections.ArrayList changes3 = new System.Collections.ArrayList(2);
+					changes3.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider3, "size", untypedSize3));
+					changes3.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider3));
+					UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes3.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
+				}
+				// The saved depth is overwritten with 64, as in StopMakeBlock.
+				int untypedPropertyValue = 64;
+				object untypedCollider4 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
+				object untypedSize4 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider4, "size");
+				try
+				{
+					RuntimeServices.SetProperty(untypedSize4, "z", untypedPropertyValue);
+				}
+				finally
+				{
+					System.Collections.ArrayList changes4 = new System.Collections.ArrayList(2);
+					changes4.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider4, "size", untypedSize4));
+					changes4.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider4));
+					UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes4.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
+				}
+				object untypedControllerInit = UnityScript.Lang.UnityRuntimeServices.Invoke(untypedObject, "GetComponent", new object[1]
+				{
+					typeof(TerrainBlockInit)
+				}, typeof(MonoBehaviour));
+				RuntimeServices.SetProperty(untypedControllerInit, "type", int.Parse(streamReader.ReadLine()));
+				RuntimeServices.SetProperty(untypedControllerInit, "stop", int.Parse(streamReader.ReadLine()));
+				RuntimeServices.SetProperty(untypedControllerInit, "drop", int.Parse(streamReader.ReadLine()));
+				RuntimeServices.SetProperty(untypedControllerInit, "angle", (float)float.Parse(streamReader.ReadLine()));
+				RuntimeServices.SetProperty(untypedControllerInit, "showAngle", (float)float.Parse(streamReader.ReadLine()));
+				RuntimeServices.SetProperty(untypedControllerInit, "blockLayer", int.Parse(streamReader.ReadLine()));
+				RuntimeServices.SetProperty(untypedControllerInit, "blockLevel", int.Parse(streamReader.ReadLine()));
+				RuntimeServices.SetProperty(untypedControllerInit, "terminal", bool.Parse(streamReader.ReadLine()));
+				RuntimeServices.SetProperty(untypedControllerInit, "isSpring", bool.Parse(streamReader.ReadLine()));
+				RuntimeServices.SetProperty(untypedControllerInit, "springXForce", (float)float.Parse(streamReader.ReadLine()));
+				RuntimeServices.SetProperty(untypedControllerInit, "springYForce", (float)float.Parse(streamReader.ReadLine()));
+				RuntimeServices.SetProperty(untypedControllerInit, "thru", bool.Parse(streamReader.ReadLine()));
+				num++;
 			}
-			Vector3 zero = Vector3.zero;
-			zero.x = (float)float.Parse(text);
-			zero.y = (float)float.Parse(streamReader.ReadLine());
-			zero.z = (float)float.Parse(streamReader.ReadLine());
-			// Saved z is read to keep the line order, then forced to 0.
-			zero.z = 0f;
-			UnityEngine.Object untypedObject = UnityEngine.Object.Instantiate(blockObject, zero, Quaternion.identity);
-			RuntimeServices.SetProperty(untypedObject, "parent", zoneController);
-			float num2 = (float)float.Parse(streamReader.ReadLine());
-			object untypedCollider = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
-			object untypedSize = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider, "size");
-			try
-			{
-				RuntimeServices.SetProperty(untypedSize, "x", num2);
-			}
-			finally
-			{
-				System.Collections.ArrayList changes = new System.Collections.ArrayList(2);
-				changes.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider, "size", untypedSize));
-				changes.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider));
-				UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
-			}
-			float num3 = (float)float.Parse(streamReader.ReadLine());
-			object untypedCollider2 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
-			object untypedSize2 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider2, "size");
-			try
-			{
-				RuntimeServices.SetProperty(untypedSize2, "y", num3);
-			}
-			finally
-			{
-				System.Collections.ArrayList changes2 = new System.Collections.ArrayList(2);
-				changes2.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider2, "size", untypedSize2));
-				changes2.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider2));
-				UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes2.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
-			}
-			float num4 = (float)float.Parse(streamReader.ReadLine());
-			object untypedCollider3 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
-			object untypedSize3 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider3, "size");
-			try
-			{
-				RuntimeServices.SetProperty(untypedSize3, "z", num4);
-			}
-			finally
-			{
-				System.Collections.ArrayList changes3 = new System.Collections.ArrayList(2);
-				changes3.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider3, "size", untypedSize3));
-				changes3.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider3));
-				UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes3.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
-			}
-			// The saved depth is overwritten with 64, as in StopMakeBlock.
-			int untypedPropertyValue = 64;
-			object untypedCollider4 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
-			object untypedSize4 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider4, "size");
-			try
-			{
-				RuntimeServices.SetProperty(untypedSize4, "z", untypedPropertyValue);
-			}
-			finally
-			{
-				System.Collections.ArrayList changes4 = new System.Collections.ArrayList(2);
-				changes4.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider4, "size", untypedSize4));
-				changes4.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider4));
-				UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes4.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
-			}
-			object untypedControllerInit = UnityScript.Lang.UnityRuntimeServices.Invoke(untypedObject, "GetComponent", new object[1]
-			{
-				typeof(TerrainBlockInit)
-			}, typeof(MonoBehaviour));
-			RuntimeServices.SetProperty(untypedControllerInit, "type", int.Parse(streamReader.ReadLine()));
-			RuntimeServices.SetProperty(untypedControllerInit, "stop", int.Parse(streamReader.ReadLine()));
-			RuntimeServices.SetProperty(untypedControllerInit, "drop", int.Parse(streamReader.ReadLine()));
-			RuntimeServices.SetProperty(untypedControllerInit, "angle", (float)float.Parse(streamReader.ReadLine()));
-			RuntimeServices.SetProperty(untypedControllerInit, "showAngle", (float)float.Parse(streamReader.ReadLine()));
-			RuntimeServices.SetProperty(untypedControllerInit, "blockLayer", int.Parse(streamReader.ReadLine()));
-			RuntimeServices.SetProperty(untypedControllerInit, "blockLevel", int.Parse(streamReader.ReadLine()));
-			RuntimeServices.SetProperty(untypedControllerInit, "terminal", bool.Parse(streamReader.ReadLine()));
-			RuntimeServices.SetProperty(untypedControllerInit, "isSpring", bool.Parse(streamReader.ReadLine()));
-			RuntimeServices.SetProperty(untypedControllerInit, "springXForce", (float)float.Parse(streamReader.ReadLine()));
-			RuntimeServices.SetProperty(untypedControllerInit, "springYForce", (float)float.Parse(streamReader.ReadLine()));
-			RuntimeServices.SetProperty(untypedControllerInit, "thru", bool.Parse(streamReader.ReadLine()));
-			num++;
+			Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Made ", num), " Blocks."));
 		}
-		Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Made ", num), " Blocks."));
-		streamReader.Close();
+		finally
+		{
+			streamReader.Close();
+		}
 	}
 
 	public virtual void ClearZone()
