@@ -2200,7 +2200,7 @@ public class PlayerScript : MonoBehaviour {
 			//If we're hitting this block
 			if((playerLeft <= tBoxRight) && (playerRight >= tBoxLeft)
 			&& (playerTop >= tBoxBottom) && (playerBottom <= tBoxTop)
-			&& ((blockInfo.blockLayer & groundLayer) != 0)){
+			&& ((blockInfo.blockLayer & groundLayer) != 0) && blockInfo.thru == false){
 				
 				//START: Wall stuff
    				if ((blockInfo.type == TerrainBlockInit.potentialBlockTypes.SOLID && ((tBoxBottom <= playerYRound) || blockInfo.stop != 0))

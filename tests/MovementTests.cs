@@ -149,12 +149,13 @@ public class MovementTests
     // ---- Job 10: jumping ----
 
     // A block as the editor makes one, from its prefab, under the zone's blocks.
-    static void Block(float x0, float x1, float y0, float y1)
+    static Transform Block(float x0, float x1, float y0, float y1)
     {
         var editor = Engine.Find<LevelEditorScript>();
         var block = (Transform)UnityEngine.Object.Instantiate(editor.blockObject, new Vector3((x0 + x1) / 2, (y0 + y1) / 2, 0), Quaternion.identity);
         block.parent = editor.zoneController;
         block.GetComponent<BoxCollider>().size = new Vector3(x1 - x0, y1 - y0, 64);
+        return block;
     }
 
     // Puts the player on the ground in an angle mode, moving at the given speed.
@@ -179,6 +180,20 @@ public class MovementTests
         Assert.Equal(121 + 11 / 32f, Pos().x, 3);
         Assert.Equal(6 - 0.625f, Pos().y, 3);
         Assert.Equal("StateAir", State());
+    }
+
+    [Fact]
+    public void PassThroughPlatforms_OnACeilingAThruBlockBelowIsNeitherWallNorGround()
+    {
+        var p = Start();
+        Block(110, 130, 6, 7);
+        Block(110, 130, 4.5f, 4.875f).GetComponent<TerrainBlockInit>().thru = true;
+        Game.Run("1");
+        OnSurface(p, 125, 6 - 0.625f, 180, 6);
+        Game.Run("10");
+        Assert.Equal("StateGround", State());
+        Assert.Equal(6 - 0.625f, Pos().y, 3);
+        Assert.True(Pos().x < 124);
     }
 
     [Fact]
