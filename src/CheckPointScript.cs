@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -24,7 +23,7 @@ public class CheckPointScript : MonoBehaviour
 
         animation.Play();
 
-        Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Hit Checkpoint: ", number), "!"));
+        Debug.Log("Hit Checkpoint: " + number + "!");
     }
 
     public virtual void Main()

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
@@ -19,7 +18,7 @@ public class EndSignScript : MonoBehaviour
 	{
 		// Removing the collider first stops a second touch from starting this sequence again while
 		// it waits.
-		UnityEngine.Object.Destroy((UnityEngine.Object)RuntimeServices.Coerce(collider, typeof(UnityEngine.Object)));
+		Destroy(collider);
 		audio.Play();
 		signAnim.Play();
 		yield return new WaitForSeconds(levelEndDelay);

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -15,7 +14,7 @@ public class LostRingScript : MonoBehaviour
 
 	public LostRingScript()
 	{
-		// Gravity per 1/60-second step; multiplied by num it stays the same per second at other
+		// Gravity per 1/60-second step; multiplied by deltaStep it stays the same per second at other
 		// frame rates.
 		grv = 0.0029296875f;
 		maxFall = 0.5f;
@@ -23,21 +22,13 @@ public class LostRingScript : MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		// Speeds are in units per 1/60 second; num is 1 at 60 fps, 2 at 30 fps.
-		float num = Time.deltaTime * 60f;
-		float num2 = transform.position.x + xSpeed * num;
+		// Speeds are in units per 1/60 second; deltaStep is 1 at 60 fps, 2 at 30 fps.
+		float deltaStep = Time.deltaTime * 60f;
 		Vector3 position = transform.position;
-		float num3;
-		position.x = num3 = num2;
-		Vector3 position2;
-		transform.position = position2 = position;
-		float num4 = transform.position.y + ySpeed * num;
-		Vector3 position3 = transform.position;
-		float num5;
-		position3.y = num5 = num4;
-		Vector3 position4;
-		transform.position = position4 = position3;
-		ySpeed -= grv * num;
+		position.x += xSpeed * deltaStep;
+		position.y += ySpeed * deltaStep;
+		transform.position = position;
+		ySpeed -= grv * deltaStep;
 		// Fall speed is capped at 0.5 units per step.
 		if (ySpeed < 0f - maxFall)
 		{
@@ -50,43 +41,38 @@ public class LostRingScript : MonoBehaviour
 		// Only a falling or resting ring bounces, so a rising ring passes up through blocks.
 		if (!(ySpeed > 0f))
 		{
-			object untypedT = ((Component)other).GetComponent(typeof(TerrainBlockInit));
-			if (RuntimeServices.ToBool(untypedT))
+			TerrainBlockInit block = (TerrainBlockInit)other.GetComponent(typeof(TerrainBlockInit));
+			if (block)
 			{
-				float num = other.bounds.min.x;
-				float num2 = other.bounds.max.y;
-				float num3 = other.bounds.max.x;
-				float num4 = other.bounds.min.y;
-				float x = other.bounds.size.x;
-				float num5 = other.bounds.size.y;
-				if (!(transform.position.x > num3) && transform.position.x >= num)
+				float left = other.bounds.min.x;
+				float surfaceY = other.bounds.max.y;
+				float right = other.bounds.max.x;
+				float width = other.bounds.size.x;
+				float height = other.bounds.size.y;
+				if (!(transform.position.x > right) && transform.position.x >= left)
 				{
-					float num6 = default(float);
-					object untypedDropAngle = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedT, "type");
+					float along;
 					// Type 1 slopes up to the right: surface height goes from bottom at left to
 					// top at right; type 4 the reverse.
-					if (RuntimeServices.EqualityOperator(untypedDropAngle, 1))
+					if (block.type == 1)
 					{
-						// e.g. a block 4 wide and 2 high, ring 1 in from the left: num6 0.25,
+						// e.g. a block 4 wide and 2 high, ring 1 in from the left: along 0.25,
 						// surface 1.5 below the top.
-						num6 = (transform.position.x - num) / x;
-						num2 -= num5 * (1f - num6);
+						along = (transform.position.x - left) / width;
+						surfaceY -= height * (1f - along);
 					}
-					else if (RuntimeServices.EqualityOperator(untypedDropAngle, 4))
+					else if (block.type == 4)
 					{
-						num6 = (transform.position.x - num) / x;
-						num2 -= num5 * num6;
+						along = (transform.position.x - left) / width;
+						surfaceY -= height * along;
 					}
 					// The ring's radius is added so its edge, not its centre, sits on the surface.
-					float num7 = RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Addition", num2, UnityScript.Lang.UnityRuntimeServices.GetProperty(((Component)this).collider, "radius")));
-					if (!(num7 < transform.position.y))
+					float restY = surfaceY + ((SphereCollider)collider).radius;
+					if (!(restY < transform.position.y))
 					{
-						float y = num7;
 						Vector3 position = transform.position;
-						float num8;
-						position.y = num8 = y;
-						Vector3 position2;
-						transform.position = position2 = position;
+						position.y = restY;
+						transform.position = position;
 						// The bounce reverses speed and keeps three quarters of it.
 						ySpeed *= -0.75f;
 					}

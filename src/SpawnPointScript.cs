@@ -3,10 +3,10 @@ using UnityEngine;
 [System.Serializable]
 public class SpawnPointScript : MonoBehaviour
 {
-    public virtual new void Awake()
+    public virtual void Awake()
     {
         // Passing the component keeps its whole GameObject alive across scene loads.
-        UnityEngine.Object.DontDestroyOnLoad(((SpawnPointScript)this));
+        DontDestroyOnLoad(this);
     }
     
     public virtual void Main()
