@@ -21,27 +21,27 @@ public class CameraFollow : MonoBehaviour
         {
             transform.position = new Vector3(cameraTarget.position.x, cameraTarget.position.y, playerZStart - cameraDistance);
 
-            Vector3 cameraTilt = new Vector3();
+            Vector3 boundsOffset = new Vector3();
 
-            var base1 = camera.WorldToViewportPoint(cameraTarget.position);
+            var targetViewportPoint = camera.WorldToViewportPoint(cameraTarget.position);
 
             // This is the top-right corner of the view at the target's depth. Any overshoot past
             // the zone's max edges pulls the camera back.
-            var base2 = camera.ViewportToWorldPoint(new Vector3(1, 1, base1.z));
+            var topRight = camera.ViewportToWorldPoint(new Vector3(1, 1, targetViewportPoint.z));
 
-            cameraTilt.x = Mathf.Min(zoneObject.ZoneBoundaries.xMax - base2.x, 0);
-            cameraTilt.y = Mathf.Min(zoneObject.ZoneBoundaries.yMax - base2.y, 0);
+            boundsOffset.x = Mathf.Min(zoneObject.ZoneBoundaries.xMax - topRight.x, 0);
+            boundsOffset.y = Mathf.Min(zoneObject.ZoneBoundaries.yMax - topRight.y, 0);
 
-            transform.position = transform.position + cameraTilt;
+            transform.position = transform.position + boundsOffset;
 
             // This pass runs after the first and only pushes up or right. When the zone is smaller
             // than the view, the min edges win.
-            var base3 = camera.ViewportToWorldPoint(new Vector3(0, 0, base1.z));
+            var bottomLeft = camera.ViewportToWorldPoint(new Vector3(0, 0, targetViewportPoint.z));
 
-            cameraTilt.x = Mathf.Max(zoneObject.ZoneBoundaries.xMin - base3.x, 0);
-            cameraTilt.y = Mathf.Max(zoneObject.ZoneBoundaries.yMin - base3.y, 0);
+            boundsOffset.x = Mathf.Max(zoneObject.ZoneBoundaries.xMin - bottomLeft.x, 0);
+            boundsOffset.y = Mathf.Max(zoneObject.ZoneBoundaries.yMin - bottomLeft.y, 0);
 
-            transform.position = transform.position + cameraTilt;
+            transform.position = transform.position + boundsOffset;
         };
     }
 

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -37,10 +36,8 @@ public class FadeScript : MonoBehaviour
 			audio.volume -= volStep * fadeSpeed * Time.deltaTime;
 			audio.volume = Mathf.Clamp01(audio.volume);
 		}
-		float num = alpha;
 		Color color = GUI.color;
-		float num2 = num;
-		color.a = num2;
+		color.a = alpha;
 		GUI.color = color;
 		GUI.depth = (int)drawDepth;
 		GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), fadeOutTexture);

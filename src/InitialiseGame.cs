@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -27,13 +26,13 @@ public class InitialiseGame : MonoBehaviour
 	public virtual void OnDrawGizmos()
 	{
 		Gizmos.color = Color.red;
-		Vector3 vector = new Vector3(ZoneBoundaries.xMax, ZoneBoundaries.yMax, 0f);
-		Vector3 vector2 = new Vector3(ZoneBoundaries.xMin, ZoneBoundaries.yMin, 0f);
+		Vector3 max = new Vector3(ZoneBoundaries.xMax, ZoneBoundaries.yMax, 0f);
+		Vector3 min = new Vector3(ZoneBoundaries.xMin, ZoneBoundaries.yMin, 0f);
 		// The size comes out negative on both axes; DrawWireCube still draws the same box from the
 		// centre.
-		Vector3 vector3 = vector2 - vector;
-		Vector3 vector4 = vector + vector3 * 0.5f;
-		Gizmos.DrawWireCube(vector4, vector3);
+		Vector3 size = min - max;
+		Vector3 centre = max + size * 0.5f;
+		Gizmos.DrawWireCube(centre, size);
 	}
 
 	public virtual void Main()

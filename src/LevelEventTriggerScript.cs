@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -12,8 +11,7 @@ public class LevelEventTriggerScript : MonoBehaviour
 	public virtual void HitByPlayer()
 	{
 		// Only the first hit runs the action; later hits do nothing.
-		bool flag = true;
-		if (hitAlready != flag)
+		if (!hitAlready)
 		{
 			hitAlready = true;
 			action.PerformAction();
