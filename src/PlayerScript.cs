@@ -59,7 +59,7 @@ public class PlayerScript : MonoBehaviour {
 	public ParticleEmitter spindashParticles1; //Spindash particles that are emitted when player it the ground, on the left side of the 3D particle effect
 	public ParticleEmitter spindashParticles2; //Spindash particles that are emitted when player it the ground, on the right side of the 3D particle effect
 	public TrailRenderer trail; //Trail that is emitted during spindash
-	public object soundEffect; //The attached player audio script
+	public PlayerAudioScript soundEffect; //The attached player audio script
 	
 	//Constants
 	//Default Physics Constants
@@ -833,10 +833,10 @@ public class PlayerScript : MonoBehaviour {
 		if (Input.GetKey(KeyCode.RightShift)){
 			speed = 0.5f;
 		}
-		var x1 = transform.position.x + speed * deltaStep * Input.GetAxis("X Axis");
-		transform.position = new Vector3(x1, transform.position.y, transform.position.z);
-		var y2 = transform.position.y + speed * deltaStep * -Input.GetAxis("Y Axis");
-		transform.position = new Vector3(transform.position.x, y2, transform.position.z);
+		var x = transform.position.x + speed * deltaStep * Input.GetAxis("X Axis");
+		transform.position = new Vector3(x, transform.position.y, transform.position.z);
+		var y = transform.position.y + speed * deltaStep * -Input.GetAxis("Y Axis");
+		transform.position = new Vector3(transform.position.x, y, transform.position.z);
 	}
 	
 	public void StateGround(){
@@ -1185,7 +1185,7 @@ public class PlayerScript : MonoBehaviour {
 				if (spinDashStrength < 12){
 					spinDashStrength += 1;
 				}
-				((PlayerAudioScript)soundEffect).Play(((PlayerAudioScript)soundEffect).spinDashRev, 1f, 1 + (spinDashStrength - 8) * 0.125f);
+				soundEffect.Play(soundEffect.spinDashRev, 1f, 1 + (spinDashStrength - 8) * 0.125f);
 				attachedAnim.Play("squash");
 				attachedAnim.CrossFadeQueued("idle");
 			}
@@ -1371,7 +1371,7 @@ public class PlayerScript : MonoBehaviour {
 		animState = AnimStateRoll;
 		attachedAnim.Play("spin");
 		Debug.Log("Animation Changed: Roll");
-		((PlayerAudioScript)soundEffect).Play(((PlayerAudioScript)soundEffect).roll);
+		soundEffect.Play(soundEffect.roll);
 	}
 	
 	public void StopRoll(){
@@ -1400,7 +1400,7 @@ public class PlayerScript : MonoBehaviour {
 		animState = AnimStateJump;
 		attachedAnim.Play("spin");
 		Debug.Log("Animation Changed: Jump");
-		((PlayerAudioScript)soundEffect).Play(((PlayerAudioScript)soundEffect).jump);
+		soundEffect.Play(soundEffect.jump);
 	}
 	
 	public void StartHurt(float otherx){
@@ -1420,7 +1420,7 @@ public class PlayerScript : MonoBehaviour {
 		xSpeed = 2 * pixelToUnitFactor * oldpos;
 		facingDirection = -oldpos;
 		onGround = false;
-		((PlayerAudioScript)soundEffect).Play(((PlayerAudioScript)soundEffect).ringLoss);
+		soundEffect.Play(soundEffect.ringLoss);
 		// Flashing lasts 120 ticks and ring pickup is blocked for 64.
 		flashing = 120;
 		noRingGet = 64;
@@ -1436,7 +1436,7 @@ public class PlayerScript : MonoBehaviour {
 		state = StateDead;
 		timerActive = false;
 		//Extra actions besides statedead:
-		((PlayerAudioScript)soundEffect).Play(((PlayerAudioScript)soundEffect).hurt);
+		soundEffect.Play(soundEffect.hurt);
 		// The collider is destroyed so no more triggers reach the dead player.
 		Destroy(collider);
 		cameraFollow.cameraTarget = null;
@@ -1455,21 +1455,21 @@ public class PlayerScript : MonoBehaviour {
 		// On floor or ceiling a spring needs a vertical force; on walls it needs a horizontal one.
 		if (angleMode == 0 || angleMode == 180){
 			if (id.springYForce != 0){
-				ySpeed = (float)id.springYForce * pixelToUnitFactor;
+				ySpeed = id.springYForce * pixelToUnitFactor;
 				if (id.springXForce != 0){
 					// A sideways push locks input for 16 ticks so the player cannot cancel it.
 					hControlLock = 16;
-					xSpeed = (float)id.springXForce * pixelToUnitFactor;
+					xSpeed = id.springXForce * pixelToUnitFactor;
 				}
 				didSpring = true;
 			}
 		}
 		else{
 			if (id.springXForce != 0){
-				xSpeed = (float)id.springXForce * pixelToUnitFactor;
+				xSpeed = id.springXForce * pixelToUnitFactor;
 				hControlLock = 16;
 				if (id.springYForce != 0){
-					ySpeed = (float)id.springYForce * pixelToUnitFactor;
+					ySpeed = id.springYForce * pixelToUnitFactor;
 				}
 				didSpring = true;
 			}
@@ -1491,7 +1491,7 @@ public class PlayerScript : MonoBehaviour {
 			animState = AnimStateSpring;
 			attachedAnim.Play(springState);
 			Debug.Log("Animation Changed: Spring");
-			((PlayerAudioScript)soundEffect).Play(((PlayerAudioScript)soundEffect).springBoard);
+			soundEffect.Play(soundEffect.springBoard);
 			
 			//Animate springs
 			Collider[] target = Physics.OverlapSphere(transform.position, 1, springLayer);
@@ -1505,7 +1505,7 @@ public class PlayerScript : MonoBehaviour {
 	public void StartSpringHorizontal(TerrainBlockInit id){
 		if (angleMode == 0 || angleMode == 180){
 			if (id.springYForce == 0){
-				xSpeed = (float)id.springXForce * pixelToUnitFactor;
+				xSpeed = id.springXForce * pixelToUnitFactor;
 				hControlLock = 16;
 				// Only a grounded player has groundSpeed set; on a ceiling the sign is flipped
 				// because ground direction is reversed there.
@@ -1520,7 +1520,7 @@ public class PlayerScript : MonoBehaviour {
 		}
 		else{
 			if (id.springXForce == 0){
-				ySpeed = (float)id.springYForce * pixelToUnitFactor;
+				ySpeed = id.springYForce * pixelToUnitFactor;
 				if (onGround){
 					hControlLock = 16;
 					groundSpeed = ySpeed;
@@ -1535,7 +1535,7 @@ public class PlayerScript : MonoBehaviour {
 			braking = false;
 			// Facing follows the push: groundSpeed on the ground, xSpeed in the air.
 			facingDirection = Mathf.Sign(onGround ? groundSpeed : xSpeed);
-			((PlayerAudioScript)soundEffect).Play(((PlayerAudioScript)soundEffect).springBoard);
+			soundEffect.Play(soundEffect.springBoard);
 			
 			//Animate springs
 			Collider[] target = Physics.OverlapSphere(transform.position, 1, springLayer);
@@ -1567,7 +1567,7 @@ public class PlayerScript : MonoBehaviour {
 		braking = true;
 		didBrake = 1;
 		
-		((PlayerAudioScript)soundEffect).Play(((PlayerAudioScript)soundEffect).brake, 1f, 1f);
+		soundEffect.Play(soundEffect.brake, 1f, 1f);
 	}
 	public void StopBrake(){
 		braking = false;
@@ -1647,7 +1647,7 @@ public class PlayerScript : MonoBehaviour {
 		attachedAnim.Play("squash");
 		attachedAnim.PlayQueued("idle");
 		Debug.Log("Animation Changed: Spindash");
-		((PlayerAudioScript)soundEffect).Play(((PlayerAudioScript)soundEffect).spinDashRev);
+		soundEffect.Play(soundEffect.spinDashRev);
 	}
 	public void StopSpinDash(bool dontLaunch){
 		spinDashing = 0;
@@ -1659,7 +1659,7 @@ public class PlayerScript : MonoBehaviour {
 			// 10 px.
 			groundSpeed = spinDashStrength * pixelToUnitFactor * facingDirection;
 			StartRoll();
-			((PlayerAudioScript)soundEffect).Play(((PlayerAudioScript)soundEffect).spinDashRelease);
+			soundEffect.Play(soundEffect.spinDashRelease);
 		}
 	}
 	//END: State Transitions
@@ -1961,7 +1961,7 @@ public class PlayerScript : MonoBehaviour {
 		playerYRound = Mathf.Floor(playerY);
 		playerLeft = (int)(playerXRound - 20);
 		// Wall modes swap the box axes: 20 px tall and reaching 40 px toward the wall side.
-		playerTop = (int)(Mathf.Ceil(transform.position.y * 32) + 10);
+		playerTop = (int)(Mathf.Ceil(transform.position.y * unitSizeInPixels) + 10);
 		playerRight = (int)(playerXRound + 40);
 		playerBottom = (int)(playerYRound - 10);
 		//Prepare for event by blanking out boxBottom, boxTop as high and low pivots
@@ -2176,7 +2176,7 @@ public class PlayerScript : MonoBehaviour {
 		playerYRound = Mathf.Floor(playerY);
 		playerLeft = (int)(playerXRound - 10);
 		playerTop = (int)(playerYRound + 40);
-		playerRight = (int)(Mathf.Ceil(transform.position.x * 32) + 10);
+		playerRight = (int)(Mathf.Ceil(transform.position.x * unitSizeInPixels) + 10);
 		playerBottom = (int)(playerYRound - 20);
 		//Prepare for event by blanking out boxLeft, boxRight as high and low pivots
 		//Player box should be surrounded by tips of the triangles if there's no wall left or right
@@ -2389,7 +2389,7 @@ public class PlayerScript : MonoBehaviour {
 		playerXRound = Mathf.Floor(playerX);
 		playerYRound = Mathf.Floor(playerY);
 		playerLeft = (int)(playerXRound - 40);
-		playerTop = (int)(Mathf.Ceil(transform.position.y * 32) + 10);
+		playerTop = (int)(Mathf.Ceil(transform.position.y * unitSizeInPixels) + 10);
 		playerRight = (int)(playerXRound + 20);
 		playerBottom = (int)(playerYRound - 10);
 		//Prepare for event by blanking out boxTop, boxBottom as high and low pivots
@@ -2600,7 +2600,7 @@ public class PlayerScript : MonoBehaviour {
 		playerYRound = Mathf.Floor(playerY);
 		playerLeft = (int)(playerXRound - 10);
 		playerTop = (int)(playerYRound + 20);
-		playerRight = (int)Mathf.Ceil(transform.position.x * 32 + 10);
+		playerRight = (int)Mathf.Ceil(transform.position.x * unitSizeInPixels + 10);
 		playerBottom = (int)(playerYRound - 20);
 		//Prepare for event by blanking out boxLeft, boxRight as high and low pivots
 		//Player box should be surrounded by tips of the triangles if there's no wall left or right
