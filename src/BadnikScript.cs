@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -88,9 +87,9 @@ public class BadnikScript : MonoBehaviour
     private bool onGuide;
     private int onCliff;
 
-    private object cBlockWallID;
-    private object cBlockFloorID;
-    private object cBlockCeilingID;
+    private TerrainBlockInit cBlockWallID;
+    private TerrainBlockInit cBlockFloorID;
+    private TerrainBlockInit cBlockCeilingID;
 
     public Vector3 groundHeight;
 
@@ -293,7 +292,7 @@ public class BadnikScript : MonoBehaviour
         badnikRight = Convert.ToInt32(Mathf.Ceil(transform.position.x * 32) + 10);
         badnikBottom = Convert.ToInt32(badnikYRound - 40);
 
-        object terrain;
+        TerrainBlockInit terrain;
 
         // These start inverted so the first floor block replaces both. They end as the span
         // covered by all floor blocks found.
@@ -302,33 +301,33 @@ public class BadnikScript : MonoBehaviour
 
         for (int i = 0, count = blockCollisionArray.Length; i < count; ++i)
         {
-            tBoxLeft = Convert.ToInt32(Mathf.Floor(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", blockCollisionArray[i].collider.bounds.min.x, 32))));
-            tBoxTop = Convert.ToInt32(Mathf.Floor(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", blockCollisionArray[i].collider.bounds.max.y, 32))));
-            tBoxRight = Convert.ToInt32(Mathf.Floor(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", blockCollisionArray[i].collider.bounds.max.x, 32))));
-            tBoxBottom = Convert.ToInt32(Mathf.Floor(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", blockCollisionArray[i].collider.bounds.min.y, 32))));
-            terrain = blockCollisionArray[i].GetComponent(typeof(TerrainBlockInit));
+            tBoxLeft = Convert.ToInt32(Mathf.Floor(blockCollisionArray[i].collider.bounds.min.x * 32));
+            tBoxTop = Convert.ToInt32(Mathf.Floor(blockCollisionArray[i].collider.bounds.max.y * 32));
+            tBoxRight = Convert.ToInt32(Mathf.Floor(blockCollisionArray[i].collider.bounds.max.x * 32));
+            tBoxBottom = Convert.ToInt32(Mathf.Floor(blockCollisionArray[i].collider.bounds.min.y * 32));
+            terrain = (TerrainBlockInit)blockCollisionArray[i].GetComponent(typeof(TerrainBlockInit));
 
-            if (RuntimeServices.EqualityOperator(terrain, null))
+            if (terrain == null)
             {
                 continue;
             };
 
             // A block counts only if the boxes overlap and the block's blockLayer shares a bit
             // with groundLayer.
-            if (badnikLeft <= tBoxRight && badnikRight >= tBoxLeft && (badnikTop >= tBoxBottom && badnikBottom <= tBoxTop) && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_BitwiseAnd", RuntimeServices.GetProperty(terrain, "blockLayer"), groundLayer)))
+            if (badnikLeft <= tBoxRight && badnikRight >= tBoxLeft && (badnikTop >= tBoxBottom && badnikBottom <= tBoxTop) && (terrain.blockLayer & groundLayer) != 0)
             {
                 // Wall candidates are type 0 blocks whose top reaches y or that have stop set.
                 // Type 1 blocks with stop count only when entered from their right, and type 4
                 // blocks with stop only when entered from their left.
-                if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(terrain, "type"), 0) && (tBoxTop >= badnikYRound || RuntimeServices.ToBool(RuntimeServices.GetProperty(terrain, "stop"))) || RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(terrain, "type"), 1) && badnikLeftPrevious > tBoxRight && RuntimeServices.ToBool(RuntimeServices.GetProperty(terrain, "stop")) || RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(terrain, "type"), 4) && badnikRightPrevious < tBoxLeft && RuntimeServices.ToBool(RuntimeServices.GetProperty(terrain, "stop")))
+                if (terrain.type == 0 && (tBoxTop >= badnikYRound || terrain.stop != 0) || terrain.type == 1 && badnikLeftPrevious > tBoxRight && terrain.stop != 0 || terrain.type == 4 && badnikRightPrevious < tBoxLeft && terrain.stop != 0)
                 {
                     // Blocks whose top is at most 19 below y, and types 2 and 3, never act as
                     // walls and fall through to the floor test.
-                    if (!(tBoxTop <= badnikYRound - 19) && !(RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(terrain, "type"), 2)) && !(RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(terrain, "type"), 3)))
+                    if (!(tBoxTop <= badnikYRound - 19) && terrain.type != 2 && terrain.type != 3)
                     {
                         // With several walls, the nearest edge ahead is kept: the smallest left
                         // edge when moving right, the largest right edge when moving left.
-                        if (!RuntimeServices.ToBool(cBlockWallID))
+                        if (!cBlockWallID)
                         {
                             cBlockWallID = terrain;
 
@@ -356,50 +355,24 @@ public class BadnikScript : MonoBehaviour
                 };
 
                 // Blocks with drop set count as floor only if their top is within 20 below y.
-                if (tBoxTop >= badnikYRound - 20 || !RuntimeServices.ToBool(RuntimeServices.GetProperty(terrain, "drop")))
+                if (tBoxTop >= badnikYRound - 20 || terrain.drop == 0)
                 {
                     var factor = 0f;
 
-                    var blockType = RuntimeServices.GetProperty(terrain, "type");
+                    var blockType = terrain.type;
 
                     // Type 1 rises from left to right and is read at the badnik's right edge. For
                     // example, width 64, height 32 and a right edge 16 past the block's left give
                     // factor 0.25 and a top 24 lower.
-                    if (RuntimeServices.EqualityOperator(blockType, 1))
+                    if (blockType == 1)
                     {
                         tBoxWidth =
-                            RuntimeServices.
-                                UnboxSingle(
-                                    RuntimeServices.
-                                        InvokeBinaryOperator("op_Multiply",
-                                            RuntimeServices.
-                                                GetProperty(
-                                                    RuntimeServices.
-                                                        GetProperty(
-                                                            RuntimeServices.
-                                                                GetProperty(
-                                                                    blockCollisionArray[
-                                                                        i].collider,
-                                                                    "bounds"),
-                                                            "size"), "x"), 32));
+                            blockCollisionArray[i].collider.bounds.size.x * 32;
                         tBoxHeight =
-                            RuntimeServices.
-                                UnboxSingle(
-                                    RuntimeServices.
-                                        InvokeBinaryOperator("op_Multiply",
-                                            RuntimeServices.
-                                                GetProperty(
-                                                    RuntimeServices.
-                                                        GetProperty(
-                                                            RuntimeServices.
-                                                                GetProperty(
-                                                                    blockCollisionArray[
-                                                                        i].collider,
-                                                                    "bounds"),
-                                                            "size"), "y"), 32));
+                            blockCollisionArray[i].collider.bounds.size.y * 32;
                         factor = ((badnikRight - tBoxLeft) / tBoxWidth);
                         tBoxAngle =
-                            RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(terrain, "angle"));
+                            terrain.angle;
 
                         // Beyond the high end the full height is used. A non-terminal block then
                         // takes angleMode, converted from degrees to radians.
@@ -407,7 +380,7 @@ public class BadnikScript : MonoBehaviour
                         {
                             factor = 1;
 
-                            if (!RuntimeServices.ToBool(RuntimeServices.GetProperty(terrain, "terminal")))
+                            if (!terrain.terminal)
                             {
                                 tBoxAngle = angleMode * 0.017453292f;
                             };
@@ -417,49 +390,23 @@ public class BadnikScript : MonoBehaviour
                         // truncates toward zero.
                         tBoxTop = checked((int)(tBoxTop - tBoxHeight * (1 - factor)));
                     }
-                    else if (RuntimeServices.EqualityOperator(blockType, 4))
+                    else if (blockType == 4)
                     {
                         tBoxWidth =
-                            RuntimeServices.
-                                UnboxSingle(
-                                    RuntimeServices.
-                                        InvokeBinaryOperator("op_Multiply",
-                                            RuntimeServices.
-                                                GetProperty(
-                                                    RuntimeServices.
-                                                        GetProperty(
-                                                            RuntimeServices.
-                                                                GetProperty(
-                                                                    blockCollisionArray[
-                                                                        i].collider,
-                                                                    "bounds"),
-                                                            "size"), "x"), 32));
+                            blockCollisionArray[i].collider.bounds.size.x * 32;
                         tBoxHeight =
-                            RuntimeServices.
-                                UnboxSingle(
-                                    RuntimeServices.
-                                        InvokeBinaryOperator("op_Multiply",
-                                            RuntimeServices.
-                                                GetProperty(
-                                                    RuntimeServices.
-                                                        GetProperty(
-                                                            RuntimeServices.
-                                                                GetProperty(
-                                                                    blockCollisionArray[
-                                                                        i].collider,
-                                                                    "bounds"),
-                                                            "size"), "y"), 32));
+                            blockCollisionArray[i].collider.bounds.size.y * 32;
                         // Type 4 falls from left to right and is read at the badnik's left edge,
                         // so the clamp is at 0 on its high side.
                         factor = ((badnikLeft - tBoxLeft) / tBoxWidth);
                         tBoxAngle =
-                            RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(terrain, "angle"));
+                            terrain.angle;
 
                         if (factor < 0)
                         {
                             factor = 0;
 
-                            if (!RuntimeServices.ToBool(RuntimeServices.GetProperty(terrain, "terminal")))
+                            if (!terrain.terminal)
                             {
                                 tBoxAngle = angleMode * 0.017453292f;
                             };
@@ -476,7 +423,7 @@ public class BadnikScript : MonoBehaviour
                     // top is kept.
                     if (tBoxTop >= badnikBottom)
                     {
-                        if (!RuntimeServices.ToBool(cBlockFloorID) || tBoxTop > cBoxTop)
+                        if (!cBlockFloorID || tBoxTop > cBoxTop)
                         {
                             cBlockFloorID = terrain;
 
@@ -486,7 +433,7 @@ public class BadnikScript : MonoBehaviour
                             cBoxAngle = tBoxAngle;
 
                             cBoxShowAngle =
-                                RuntimeServices.UnboxSingle(RuntimeServices.GetProperty(terrain, "showAngle"));
+                                terrain.showAngle;
                         };
 
                         if (tBoxLeft < xLeft)
@@ -595,14 +542,12 @@ public class BadnikScript : MonoBehaviour
         // moved x, so x stays where motion put it.
         if (changedDirection)
         {
-            var v1 = badnikX / 32;
             Vector3 position1 = transform.position;
-            position1.x = v1;
+            position1.x = badnikX / 32;
             transform.position = position1;
 
-            var v2 = badnikY / 32;
             Vector3 position2 = transform.position;
-            position2.y = v2;
+            position2.y = badnikY / 32;
             transform.position = position2;
         };
     }
@@ -615,22 +560,22 @@ public class BadnikScript : MonoBehaviour
         Destroy(gameObject, 2.5f);
         Destroy(myMesh.gameObject);
 
-        object exp = Instantiate(myExplosion, myMesh.transform.position, Quaternion.Euler(0, 90, 0));
+        UnityEngine.Object exp = Instantiate(myExplosion, myMesh.transform.position, Quaternion.Euler(0, 90, 0));
 
         // Each spawned effect is destroyed after its own life setting.
-        Destroy((UnityEngine.Object)RuntimeServices.Coerce(exp, typeof(UnityEngine.Object)), myExplosionLife);
+        Destroy(exp, myExplosionLife);
 
         exp = Instantiate(myAnimal, myMesh.transform.position, Quaternion.Euler(0, 90, 0));
 
-        Destroy((UnityEngine.Object)RuntimeServices.Coerce(exp, typeof(UnityEngine.Object)), myAnimalLife);
+        Destroy(exp, myAnimalLife);
 
         exp = Instantiate(myParticle1, myMesh.transform.position, Quaternion.Euler(0, 0, 0));
 
-        Destroy((UnityEngine.Object)RuntimeServices.Coerce(exp, typeof(UnityEngine.Object)), myParticle1Life);
+        Destroy(exp, myParticle1Life);
 
         exp = Instantiate(myParticle2, myMesh.transform.position, Quaternion.Euler(0, 90, 0));
 
-        Destroy((UnityEngine.Object)RuntimeServices.Coerce(exp, typeof(UnityEngine.Object)), myParticle2Life);
+        Destroy(exp, myParticle2Life);
 
         audio.Play();
 
