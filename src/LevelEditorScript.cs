@@ -1,9 +1,6 @@
 using System;
-using Boo.Lang.Runtime;
 using System.Collections.Generic;
-using System.Collections;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 
 [Serializable]
@@ -72,8 +69,8 @@ public class LevelEditorScript : MonoBehaviour
 		}
 		else if (playerScript.debugModeOn)
 		{
-			GUI.Label(new Rect(10f, Screen.height - 40, 200f, 20f), RuntimeServices.op_Addition("cursor: ", mouseLocation));
-			GUI.Label(new Rect(10f, Screen.height - 20, 200f, 20f), RuntimeServices.op_Addition("player: ", playerScript.transform.position));
+			GUI.Label(new Rect(10f, Screen.height - 40, 200f, 20f), "cursor: " + mouseLocation);
+			GUI.Label(new Rect(10f, Screen.height - 20, 200f, 20f), "player: " + playerScript.transform.position);
 		}
 	}
 
@@ -91,11 +88,11 @@ public class LevelEditorScript : MonoBehaviour
 			mouseScreenPoint = Input.mousePosition + Vector3.forward * cameraDistance;
 			mouseWorldPoint = cameraObject.ScreenToWorldPoint(mouseScreenPoint);
 			// A line from z -100 to 100 through the cursor finds a terrain block at any depth.
-			Vector3 start = new Vector3(mouseWorldPoint.x, mouseWorldPoint.y, (float)(-100));
-			Vector3 end = new Vector3(mouseWorldPoint.x, mouseWorldPoint.y, (float)100);
+			Vector3 start = new Vector3(mouseWorldPoint.x, mouseWorldPoint.y, -100f);
+			Vector3 end = new Vector3(mouseWorldPoint.x, mouseWorldPoint.y, 100f);
 			RaycastHit hitInfo = default(RaycastHit);
 			mouseObject = null;
-			if (Physics.Linecast(start, end, out hitInfo, terrainLayer) && RuntimeServices.ToBool(hitInfo.transform.GetComponent(typeof(TerrainBlockInit))))
+			if (Physics.Linecast(start, end, out hitInfo, terrainLayer) && hitInfo.transform.GetComponent(typeof(TerrainBlockInit)))
 			{
 				mouseObject = hitInfo.transform;
 			}
@@ -107,7 +104,7 @@ public class LevelEditorScript : MonoBehaviour
 			{
 				makeLocationStart = mouseLocation;
 				// When not dragging, the preview is one grid cell at the cursor.
-				makeLocationEnd = mouseLocation + new Vector3(minUnitX, minUnitY, (float)0);
+				makeLocationEnd = mouseLocation + new Vector3(minUnitX, minUnitY, 0f);
 			}
 			else
 			{
@@ -154,8 +151,8 @@ public class LevelEditorScript : MonoBehaviour
 		if (!menuOn && playerScript.debugModeOn)
 		{
 			// Vector3.forward gives the box a depth of 1 so it is still drawn.
-			Vector3 vector = makeLocationEnd - makeLocationStart + Vector3.forward;
-			Vector3 vector2 = makeLocationStart + vector * 0.5f;
+			Vector3 size = makeLocationEnd - makeLocationStart + Vector3.forward;
+			Vector3 centre = makeLocationStart + size * 0.5f;
 			switch (blockType)
 			{
 			case 0:
@@ -184,11 +181,11 @@ public class LevelEditorScript : MonoBehaviour
 				break;
 			}
 			}
-			Gizmos.DrawWireCube(vector2, vector);
-			if (!makingBlock && (bool)mouseObject)
+			Gizmos.DrawWireCube(centre, size);
+			if (!makingBlock && mouseObject)
 			{
-				Gizmos.color = new Color((float)1, (float)1, (float)1, 0.25f);
-				Gizmos.DrawCube((Vector3)((Collider)mouseObject.collider).bounds.center, (Vector3)((Collider)mouseObject.collider).bounds.size);
+				Gizmos.color = new Color(1f, 1f, 1f, 0.25f);
+				Gizmos.DrawCube(mouseObject.collider.bounds.center, mouseObject.collider.bounds.size);
 			}
 		}
 	}
@@ -196,7 +193,7 @@ public class LevelEditorScript : MonoBehaviour
 	public virtual void StartMakeBlock()
 	{
 		// A drag only starts when the press is inside the game window.
-		if (Input.mousePosition.x >= (float)0 && Input.mousePosition.x <= (float)Screen.width && Input.mousePosition.y >= (float)0 && Input.mousePosition.y <= (float)Screen.height)
+		if (Input.mousePosition.x >= 0 && Input.mousePosition.x <= Screen.width && Input.mousePosition.y >= 0 && Input.mousePosition.y <= Screen.height)
 		{
 			makingBlock = true;
 			mouseLocationStored = mouseLocation;
@@ -208,60 +205,25 @@ public class LevelEditorScript : MonoBehaviour
 		makingBlock = false;
 		// Centre and size are found the same way as the preview, so the block placed matches what
 		// was drawn.
-		Vector3 vector = makeLocationEnd - makeLocationStart + Vector3.forward;
-		Vector3 vector2 = makeLocationStart + vector * 0.5f;
-		UnityEngine.Object untypedObject = UnityEngine.Object.Instantiate(blockObject, vector2, Quaternion.identity);
-		RuntimeServices.SetProperty(untypedObject, "parent", zoneController);
-		Vector3 untypedPropertyValue = vector;
-		// The collider size is a value type; after the change it has to be written back, which the
-		// propagate call in finally does.
-		object untypedCollider = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
-		try
-		{
-			RuntimeServices.SetProperty(untypedCollider, "size", untypedPropertyValue);
-		}
-		finally
-		{
-			System.Collections.ArrayList changes = new System.Collections.ArrayList(2);
-			changes.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider));
-			UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
-		}
+		Vector3 size = makeLocationEnd - makeLocationStart + Vector3.forward;
+		Vector3 centre = makeLocationStart + size * 0.5f;
+		Transform block = (Transform)Instantiate(blockObject, centre, Quaternion.identity);
+		block.parent = zoneController;
+		// The collider size is a value type; a changed copy has to be assigned back to the
+		// collider.
+		BoxCollider box = (BoxCollider)block.collider;
+		box.size = size;
 		// Collider depth is set to 64 no matter the drawn depth, so blocks reach through all
 		// layers.
-		int untypedPropertyValue2 = 64;
-		object untypedCollider2 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
-		object untypedSize = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider2, "size");
-		try
-		{
-			RuntimeServices.SetProperty(untypedSize, "z", untypedPropertyValue2);
-		}
-		finally
-		{
-			System.Collections.ArrayList changes2 = new System.Collections.ArrayList(2);
-			changes2.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider2, "size", untypedSize));
-			changes2.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider2));
-			UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes2.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
-		}
+		size = box.size;
+		size.z = 64;
+		box.size = size;
 		// The block is moved back to z 0 after the centre put it at 0.5.
-		int untypedPropertyValue3 = 0;
-		object untypedTransform = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "transform");
-		object untypedPosition = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedTransform, "position");
-		try
-		{
-			RuntimeServices.SetProperty(untypedPosition, "z", untypedPropertyValue3);
-		}
-		finally
-		{
-			System.Collections.ArrayList changes3 = new System.Collections.ArrayList(2);
-			changes3.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedTransform, "position", untypedPosition));
-			changes3.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "transform", untypedTransform));
-			UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes3.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
-		}
-		object untypedControllerInit = UnityScript.Lang.UnityRuntimeServices.Invoke(untypedObject, "GetComponent", new object[1]
-		{
-			typeof(TerrainBlockInit)
-		}, typeof(MonoBehaviour));
-		RuntimeServices.SetProperty(untypedControllerInit, "type", blockType);
+		Vector3 position = block.position;
+		position.z = 0;
+		block.position = position;
+		TerrainBlockInit terrainBlockInit = (TerrainBlockInit)block.GetComponent(typeof(TerrainBlockInit));
+		terrainBlockInit.type = blockType;
 	}
 
 	public virtual void SelectBlock()
@@ -273,9 +235,9 @@ public class LevelEditorScript : MonoBehaviour
 
 	public virtual void DeleteBlock()
 	{
-		if ((bool)mouseObject)
+		if (mouseObject)
 		{
-			Destroy(((Component)mouseObject).gameObject);
+			Destroy(mouseObject.gameObject);
 		}
 	}
 
@@ -284,36 +246,33 @@ public class LevelEditorScript : MonoBehaviour
 		// The file is written from the start each time, so blocks deleted since the last save are
 		// gone from it.
 		StreamWriter streamWriter = new StreamWriter(zoneFilePath);
-		IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(zoneController);
-		while (enumerator.MoveNext())
+		foreach (Transform child in zoneController)
 		{
 			// Every child of zoneController is taken to be a block; a child without
 			// TerrainBlockInit would fail here.
-			Transform transform = (Transform)RuntimeServices.Coerce(enumerator.Current, typeof(Transform));
-			TerrainBlockInit terrainBlockInit = (TerrainBlockInit)((Component)transform).GetComponent(typeof(TerrainBlockInit));
-			Vector3 position = transform.position;
+			TerrainBlockInit terrainBlockInit = (TerrainBlockInit)child.GetComponent(typeof(TerrainBlockInit));
+			Vector3 position = child.position;
 			// Each block is 18 lines in this exact order; LoadZone reads them in the same order,
 			// so both must change together.
 			streamWriter.WriteLine(position.x);
-			Vector3 position2 = transform.position;
-			streamWriter.WriteLine(position2.y);
-			Vector3 position3 = transform.position;
-			streamWriter.WriteLine(position3.z);
-			streamWriter.WriteLine((float)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(((Component)transform).collider, "size"), "x"));
-			streamWriter.WriteLine((float)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(((Component)transform).collider, "size"), "y"));
-			streamWriter.WriteLine((float)UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.GetProperty(((Component)transform).collider, "size"), "z"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "type"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "stop"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "drop"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "angle"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "showAngle"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "blockLayer"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "blockLevel"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "terminal"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "isSpring"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "springXForce"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "springYForce"));
-			streamWriter.WriteLine(UnityScript.Lang.UnityRuntimeServices.GetProperty(terrainBlockInit, "thru"));
+			streamWriter.WriteLine(position.y);
+			streamWriter.WriteLine(position.z);
+			Vector3 size = ((BoxCollider)child.collider).size;
+			streamWriter.WriteLine(size.x);
+			streamWriter.WriteLine(size.y);
+			streamWriter.WriteLine(size.z);
+			streamWriter.WriteLine(terrainBlockInit.type);
+			streamWriter.WriteLine(terrainBlockInit.stop);
+			streamWriter.WriteLine(terrainBlockInit.drop);
+			streamWriter.WriteLine(terrainBlockInit.angle);
+			streamWriter.WriteLine(terrainBlockInit.showAngle);
+			streamWriter.WriteLine(terrainBlockInit.blockLayer);
+			streamWriter.WriteLine(terrainBlockInit.blockLevel);
+			streamWriter.WriteLine(terrainBlockInit.terminal);
+			streamWriter.WriteLine(terrainBlockInit.isSpring);
+			streamWriter.WriteLine(terrainBlockInit.springXForce);
+			streamWriter.WriteLine(terrainBlockInit.springYForce);
+			streamWriter.WriteLine(terrainBlockInit.thru);
 		}
 		streamWriter.Flush();
 		streamWriter.Close();
@@ -325,101 +284,55 @@ public class LevelEditorScript : MonoBehaviour
 		StreamReader streamReader = File.OpenText(zoneFilePath);
 		try
 		{
-			string text = string.Empty;
-			int num = 0;
+			string line = string.Empty;
+			int count = 0;
 			while (true)
 			{
-				text = streamReader.ReadLine();
+				line = streamReader.ReadLine();
 				// Only the first line of a block is checked for end of file; a short last block makes
 				// Parse fail.
-				if (text == null)
+				if (line == null)
 				{
 					break;
 				}
-				Vector3 zero = Vector3.zero;
-				zero.x = (float)float.Parse(text);
-				zero.y = (float)float.Parse(streamReader.ReadLine());
-				zero.z = (float)float.Parse(streamReader.ReadLine());
+				Vector3 position = Vector3.zero;
+				position.x = float.Parse(line);
+				position.y = float.Parse(streamReader.ReadLine());
+				position.z = float.Parse(streamReader.ReadLine());
 				// Saved z is read to keep the line order, then forced to 0.
-				zero.z = 0f;
-				UnityEngine.Object untypedObject = UnityEngine.Object.Instantiate(blockObject, zero, Quaternion.identity);
-				RuntimeServices.SetProperty(untypedObject, "parent", zoneController);
-				float num2 = (float)float.Parse(streamReader.ReadLine());
-				object untypedCollider = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
-				object untypedSize = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider, "size");
-				try
-				{
-					RuntimeServices.SetProperty(untypedSize, "x", num2);
-				}
-				finally
-				{
-					System.Collections.ArrayList changes = new System.Collections.ArrayList(2);
-					changes.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider, "size", untypedSize));
-					changes.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider));
-					UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
-				}
-				float num3 = (float)float.Parse(streamReader.ReadLine());
-				object untypedCollider2 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
-				object untypedSize2 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider2, "size");
-				try
-				{
-					RuntimeServices.SetProperty(untypedSize2, "y", num3);
-				}
-				finally
-				{
-					System.Collections.ArrayList changes2 = new System.Collections.ArrayList(2);
-					changes2.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider2, "size", untypedSize2));
-					changes2.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider2));
-					UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes2.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
-				}
-				float num4 = (float)float.Parse(streamReader.ReadLine());
-				object untypedCollider3 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
-				object untypedSize3 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider3, "size");
-				try
-				{
-					RuntimeServices.SetProperty(untypedSize3, "z", num4);
-				}
-				finally
-				{
-					System.Collections.ArrayList changes3 = new System.Collections.ArrayList(2);
-					changes3.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider3, "size", untypedSize3));
-					changes3.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider3));
-					UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes3.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
-				}
+				position.z = 0f;
+				Transform block = (Transform)Instantiate(blockObject, position, Quaternion.identity);
+				block.parent = zoneController;
+				BoxCollider box = (BoxCollider)block.collider;
+				Vector3 size = box.size;
+				size.x = float.Parse(streamReader.ReadLine());
+				box.size = size;
+				size = box.size;
+				size.y = float.Parse(streamReader.ReadLine());
+				box.size = size;
+				size = box.size;
+				size.z = float.Parse(streamReader.ReadLine());
+				box.size = size;
 				// The saved depth is overwritten with 64, as in StopMakeBlock.
-				int untypedPropertyValue = 64;
-				object untypedCollider4 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedObject, "collider");
-				object untypedSize4 = UnityScript.Lang.UnityRuntimeServices.GetProperty(untypedCollider4, "size");
-				try
-				{
-					RuntimeServices.SetProperty(untypedSize4, "z", untypedPropertyValue);
-				}
-				finally
-				{
-					System.Collections.ArrayList changes4 = new System.Collections.ArrayList(2);
-					changes4.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedCollider4, "size", untypedSize4));
-					changes4.Add(new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(untypedObject, "collider", untypedCollider4));
-					UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges((UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[])changes4.ToArray(typeof(UnityScript.Lang.UnityRuntimeServices.ValueTypeChange)));
-				}
-				object untypedControllerInit = UnityScript.Lang.UnityRuntimeServices.Invoke(untypedObject, "GetComponent", new object[1]
-				{
-					typeof(TerrainBlockInit)
-				}, typeof(MonoBehaviour));
-				RuntimeServices.SetProperty(untypedControllerInit, "type", int.Parse(streamReader.ReadLine()));
-				RuntimeServices.SetProperty(untypedControllerInit, "stop", int.Parse(streamReader.ReadLine()));
-				RuntimeServices.SetProperty(untypedControllerInit, "drop", int.Parse(streamReader.ReadLine()));
-				RuntimeServices.SetProperty(untypedControllerInit, "angle", (float)float.Parse(streamReader.ReadLine()));
-				RuntimeServices.SetProperty(untypedControllerInit, "showAngle", (float)float.Parse(streamReader.ReadLine()));
-				RuntimeServices.SetProperty(untypedControllerInit, "blockLayer", int.Parse(streamReader.ReadLine()));
-				RuntimeServices.SetProperty(untypedControllerInit, "blockLevel", int.Parse(streamReader.ReadLine()));
-				RuntimeServices.SetProperty(untypedControllerInit, "terminal", bool.Parse(streamReader.ReadLine()));
-				RuntimeServices.SetProperty(untypedControllerInit, "isSpring", bool.Parse(streamReader.ReadLine()));
-				RuntimeServices.SetProperty(untypedControllerInit, "springXForce", (float)float.Parse(streamReader.ReadLine()));
-				RuntimeServices.SetProperty(untypedControllerInit, "springYForce", (float)float.Parse(streamReader.ReadLine()));
-				RuntimeServices.SetProperty(untypedControllerInit, "thru", bool.Parse(streamReader.ReadLine()));
-				num++;
+				size = box.size;
+				size.z = 64;
+				box.size = size;
+				TerrainBlockInit terrainBlockInit = (TerrainBlockInit)block.GetComponent(typeof(TerrainBlockInit));
+				terrainBlockInit.type = int.Parse(streamReader.ReadLine());
+				terrainBlockInit.stop = int.Parse(streamReader.ReadLine());
+				terrainBlockInit.drop = int.Parse(streamReader.ReadLine());
+				terrainBlockInit.angle = float.Parse(streamReader.ReadLine());
+				terrainBlockInit.showAngle = float.Parse(streamReader.ReadLine());
+				terrainBlockInit.blockLayer = int.Parse(streamReader.ReadLine());
+				terrainBlockInit.blockLevel = int.Parse(streamReader.ReadLine());
+				terrainBlockInit.terminal = bool.Parse(streamReader.ReadLine());
+				terrainBlockInit.isSpring = bool.Parse(streamReader.ReadLine());
+				terrainBlockInit.springXForce = float.Parse(streamReader.ReadLine());
+				terrainBlockInit.springYForce = float.Parse(streamReader.ReadLine());
+				terrainBlockInit.thru = bool.Parse(streamReader.ReadLine());
+				count++;
 			}
-			Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Made ", num), " Blocks."));
+			Debug.Log("Made " + count + " Blocks.");
 		}
 		finally
 		{
@@ -430,11 +343,9 @@ public class LevelEditorScript : MonoBehaviour
 	public virtual void ClearZone()
 	{
 		// Destroy happens at frame end, so the children are still there while the loop runs.
-		IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(zoneController);
-		while (enumerator.MoveNext())
+		foreach (Transform child in zoneController)
 		{
-			Transform transform = (Transform)RuntimeServices.Coerce(enumerator.Current, typeof(Transform));
-			Destroy(((Component)transform).gameObject);
+			Destroy(child.gameObject);
 		}
 	}
 
