@@ -382,7 +382,7 @@ public class BadnikScript : MonoBehaviour
 
                             if (!terrain.terminal)
                             {
-                                tBoxAngle = angleMode * 0.017453292f;
+                                tBoxAngle = angleMode * Mathf.Deg2Rad;
                             };
                         };
 
@@ -408,7 +408,7 @@ public class BadnikScript : MonoBehaviour
 
                             if (!terrain.terminal)
                             {
-                                tBoxAngle = angleMode * 0.017453292f;
+                                tBoxAngle = angleMode * Mathf.Deg2Rad;
                             };
                         };
 
@@ -416,7 +416,7 @@ public class BadnikScript : MonoBehaviour
                     }
                     else
                     {
-                        tBoxAngle = angleMode * 0.017453292f;
+                        tBoxAngle = angleMode * Mathf.Deg2Rad;
                     };
 
                     // Only surfaces reaching the badnik's bottom count, and of those the highest
@@ -493,7 +493,7 @@ public class BadnikScript : MonoBehaviour
             onGround = true;
 
             groundAngle = cBoxAngle;
-            groundAngleDegrees = groundAngle * 57.29578f;
+            groundAngleDegrees = groundAngle * Mathf.Rad2Deg;
 
             // This normalises the angle to [0, 360), so -90 becomes 270.
             while (groundAngleDegrees < 0)
