@@ -3,5 +3,5 @@ namespace CompilerGenerated
     /// <summary>
     /// The parameterless callable type that CompilerGeneratedExtensions extends.
     /// </summary>
-    public delegate void l();
+    public delegate void Callable();
 }

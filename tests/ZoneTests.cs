@@ -209,7 +209,7 @@ public class ZoneTests
         int caller = Thread.CurrentThread.ManagedThreadId, ran = caller;
         IAsyncResult seen = null;
         var done = new ManualResetEvent(false);
-        CompilerGenerated.l callable = () => ran = Thread.CurrentThread.ManagedThreadId;
+        CompilerGenerated.Callable callable = () => ran = Thread.CurrentThread.ManagedThreadId;
         var result = callable.BeginInvoke(r => { seen = r; done.Set(); });
         Assert.True(done.WaitOne(5000));
         callable.EndInvoke(result);
