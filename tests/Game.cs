@@ -1,4 +1,4 @@
-// Runs the levels as the start builds them, on the stand-in engine's frame loop, for the job tests.
+// Runs the levels as the start builds them, on the stand-in engine's frame loop, for the tests.
 using System;
 using System.IO;
 using System.Linq;

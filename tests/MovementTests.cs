@@ -1,4 +1,4 @@
-// Jobs 8-13 and 27: the player's movement on the zone (level 1) as the start builds it. Speeds are in units
+// The player's movement on the zone (level 1) as the start builds it. Speeds are in units
 // per tick (32 px a unit); Px(n) is n pixels per tick.
 using System;
 using System.Collections.Generic;
@@ -28,7 +28,7 @@ public class MovementTests
         return p;
     }
 
-    // ---- Job 8: running on the ground ----
+    // ---- Running on the ground ----
 
     [Fact]
     public void RunningOnTheGround_AcceleratesToTopSpeedRunsAndFrictionStopsIt()
@@ -66,7 +66,7 @@ public class MovementTests
         Assert.Equal("walk", p.attachedAnim.playing);
     }
 
-    // ---- Job 9: slopes, walls and loops ----
+    // ---- Slopes, walls and loops ----
 
     [Fact]
     public void SlopesWallsAndLoops_RunningAtTopSpeedGoesRoundTheLoop()
@@ -146,7 +146,7 @@ public class MovementTests
         Assert.True(Pos().x < 96.5f);
     }
 
-    // ---- Job 10: jumping ----
+    // ---- Jumping ----
 
     // A block as the editor makes one, from its prefab, under the zone's blocks.
     static Transform Block(float x0, float x1, float y0, float y1)
@@ -276,7 +276,7 @@ public class MovementTests
         Assert.True(F("ySpeed") < 0);
     }
 
-    // ---- Job 11: rolling ----
+    // ---- Rolling ----
 
     [Fact]
     public void Rolling_DownWhileMovingRollsSlowsByRollFrictionAndUnrollsWhenSlow()
@@ -321,7 +321,7 @@ public class MovementTests
         Assert.True(checkedFrames >= 3, "rolled up the slope for " + checkedFrames + " frames");
     }
 
-    // ---- Job 12: looking up and down ----
+    // ---- Looking up and down ----
 
     [Fact]
     public void LookingUpAndDown_UpOrDownWhileStandingLooksAndReleasingStands()
@@ -340,7 +340,7 @@ public class MovementTests
         Assert.Equal(2f, Pos().x, 4);
     }
 
-    // ---- Job 13: spin dash ----
+    // ---- Spin dash ----
 
     static void Rev(int presses)
     {
@@ -377,7 +377,7 @@ public class MovementTests
         Assert.Equal(Px(12), F("groundSpeed"), 6);
     }
 
-    // ---- Job 27: underwater constants ----
+    // ---- Underwater constants ----
 
     [Fact]
     public void UnderwaterConstants_UnderwaterTopSpeedJumpForceAndGravity()

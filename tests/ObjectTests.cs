@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 14-23 and 28: the objects along the zone's course (see example/Levels.cs for where they stand).
+// The objects along the zone's course (see example/Levels.cs for where they stand).
 [Collection("engine")]
 public class ObjectTests
 {
@@ -45,7 +45,7 @@ public class ObjectTests
         Game.Run("1");
     }
 
-    // ---- 14. Springs ----
+    // ---- Springs ----
 
     [Fact]
     public void Springs_FloorSpringLaunchesUpWallSpringPushesBackUnderControlLock()
@@ -101,7 +101,7 @@ public class ObjectTests
         Assert.Equal(0.625f, p.transform.position.y, 3);
     }
 
-    // ---- 15. Pass-through platforms and layers ----
+    // ---- Pass-through platforms and layers ----
 
     [Fact]
     public void PassThroughPlatformsAndLayers_JumpThroughFromBelowLandOnTopAndCrossToLayerTwo()
@@ -133,7 +133,7 @@ public class ObjectTests
         Assert.Equal(1, p.groundLayer);
     }
 
-    // ---- 16. Corkscrew ----
+    // ---- Corkscrew ----
 
     [Fact]
     public void Corkscrew_AtSpeedCarriesThePlayerRoundTheTubeAndOut()
@@ -180,7 +180,7 @@ public class ObjectTests
         Assert.Equal(0.625f, p.transform.position.y, 3);
     }
 
-    // ---- 17. Rings ----
+    // ---- Rings ----
 
     [Fact]
     public void Rings_RunningThroughThreeRingsGathersEachOnce()
@@ -206,7 +206,7 @@ public class ObjectTests
         Assert.Equal(3, Rings(p));
     }
 
-    // ---- 18. Getting hurt ----
+    // ---- Getting hurt ----
 
     [Fact]
     public void GettingHurt_BadnikKnocksBackFlashesAndScattersTheRings()
@@ -286,7 +286,7 @@ public class ObjectTests
         Assert.True(ring.position.y > 0.75f);
     }
 
-    // ---- 19. Dying and respawning ----
+    // ---- Dying and respawning ----
 
     [Fact]
     public void DyingAndRespawning_HitWithNoRingsDiesFadesAndRestartsAtTheCheckpoint()
@@ -330,7 +330,7 @@ public class ObjectTests
         Assert.Contains("9:59:99", Game.Hud);
     }
 
-    // ---- 20. Destroying a badnik ----
+    // ---- Destroying a badnik ----
 
     [Fact]
     public void DestroyingABadnik_RollingIntoItDestroysItAndItsEffectsGoAfterTheirLives()
@@ -371,7 +371,7 @@ public class ObjectTests
         Assert.Equal("StateAir", Game.State(p));
     }
 
-    // ---- 21. Checkpoints ----
+    // ---- Checkpoints ----
 
     [Fact]
     public void Checkpoints_TouchingStoresNumberAndPositionPlaysAndLogs()
@@ -402,7 +402,7 @@ public class ObjectTests
         Assert.Single(Engine.Find<LevelEventActionScript>().audio.played);
     }
 
-    // ---- 22. End sign ----
+    // ---- End sign ----
 
     [Fact]
     public void EndSign_TouchingStopsTheClockHoldsThePlayerPlaysAndLoadsTheNextLevel()
@@ -440,7 +440,7 @@ public class ObjectTests
         Assert.Equal(2, Application.loadedLevel);
     }
 
-    // ---- 23. Level events ----
+    // ---- Level events ----
 
     [Fact]
     public void LevelEvents_TouchingTheTriggerPerformsItsAction()
@@ -454,7 +454,7 @@ public class ObjectTests
         Assert.Equal(new[] { "event" }, action.audio.played);
     }
 
-    // ---- 28. Badnik patrol ----
+    // ---- Badnik patrol ----
 
     [Fact]
     public void BadnikPatrol_TrundlesLeftTurnsAtTheWallWithTheMeshEasingRound()
