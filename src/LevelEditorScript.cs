@@ -214,7 +214,6 @@ public class LevelEditorScript : MonoBehaviour
 		box.size = size;
 		// Collider depth is set to 64 no matter the drawn depth, so blocks reach through all
 		// layers.
-		size = box.size;
 		size.z = 64;
 		box.size = size;
 		// The block is moved back to z 0 after the centre put it at 0.5.
@@ -306,14 +305,10 @@ public class LevelEditorScript : MonoBehaviour
 				Vector3 size = box.size;
 				size.x = float.Parse(streamReader.ReadLine());
 				box.size = size;
-				size = box.size;
 				size.y = float.Parse(streamReader.ReadLine());
 				box.size = size;
-				size = box.size;
 				size.z = float.Parse(streamReader.ReadLine());
-				box.size = size;
 				// The saved depth is overwritten with 64, as in StopMakeBlock.
-				size = box.size;
 				size.z = 64;
 				box.size = size;
 				TerrainBlockInit terrainBlockInit = (TerrainBlockInit)block.GetComponent(typeof(TerrainBlockInit));
